@@ -1,0 +1,85 @@
+// Stand-in of the Unity engine for this project: UnityEngine.UI (Graphic, Image, Text, Selectable, Button, Slider), drawing nothing. Not the engine.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class Graphic : UIBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+        public bool raycastTarget { get; set; } = true;
+
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+
+        public Sprite sprite { get; set; }
+        public Type type { get; set; }
+        public bool preserveAspect { get; set; }
+        float fill_amount = 1f;
+
+        /// <summary>0..1, clamped.</summary>
+        public float fillAmount { get { return fill_amount; } set { fill_amount = Mathf.Clamp01(value); } }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text { get; set; } = "";
+        public int fontSize { get; set; } = 14;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+
+        public virtual bool IsInteractable() { return interactable; }
+    }
+
+    /// <summary>A click on an active, interactable button calls onClick.</summary>
+    public class Button : Selectable, IPointerClickHandler
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) onClick.Invoke();
+        }
+    }
+
+    /// <summary>value stays within minValue..maxValue; a change calls onValueChanged.</summary>
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float> { }
+
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        float min_value, max_value = 1f, current;
+
+        public float minValue { get { return min_value; } set { min_value = value; this.value = current; } }
+        public float maxValue { get { return max_value; } set { max_value = value; this.value = current; } }
+
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float v = Mathf.Clamp(value, min_value, max_value);
+                if (v == current) return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+
+        public float normalizedValue { get { return max_value > min_value ? (current - min_value) / (max_value - min_value) : 0f; } }
+    }
+}

@@ -133,7 +133,7 @@ namespace game
             bubble_left.SetActive(!is_right_persone_shown);
             bubble_right.SetActive(is_right_persone_shown);
             Text cur_text = is_right_persone_shown ? text_right : text_left;
-            cur_text.text = text;
+            cur_text.text = TextCuter(text);
             if (current_string <= persSprites.Length)
             {
                 Image cur_pers = is_right_persone_shown ? pers_right : pers_left;

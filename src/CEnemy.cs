@@ -312,9 +312,9 @@ namespace game
             if (current_HP <= 0 || !isVisible() || StateMashine.GetCurrentAnimatorStateInfo(0).fullPathHash == stateDie) return;
             if (damage >= 0)
             {
-                // Normal damage lands only on enemies whose immune type is not NONE; NONE enemies
+                // Normal damage lands only on enemies whose immune type is NONE; immune enemies
                 // return here without losing HP.
-                if (immune_type == IMMUNE_TYPE.NONE)
+                if (immune_type != IMMUNE_TYPE.NONE)
                     return;
                 current_HP -= damage;
                 if (current_HP > 0)

@@ -60,10 +60,9 @@ namespace game
             List<CWorker> workers = CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_WORKER);
             workers.RemoveAll(w => w.hasProblemOnRoad()); // вычистить плохих работяг со своего пути
 
-            // With no usable worker the need list is emptied. Because it is the same list object
-            // as default_need, the stored copy is emptied too.
+            // With no usable worker the need is an empty list, so default_need stays as it was.
             if (workers.Count == 0)
-                uni_object.config.getStageByName("press_stage").Need.Resources.Clear();
+                uni_object.config.getStageByName("press_stage").Need.Resources = new ResourceList();
             else
                 uni_object.config.getStageByName("press_stage").Need.Resources = default_need;
         }

@@ -205,7 +205,7 @@ namespace game
 		/// <summary>
 		/// Unknown names are ignored, so a name missing from the list silently adds no progress.
 		/// </summary>
-		public void addProgress (string _name, int _count)
+		public void addProgress (string _name, int _count = 1)
 		{
 			var progress_value = awards.Find (a => a.name == _name);
 			if (progress_value != null)

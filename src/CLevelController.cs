@@ -259,7 +259,7 @@ namespace game
 
             updateResourceStrings();
         }
-        public void AddHidenResources(Sprite _sprite, int _count)
+        public void AddHidenResources(Sprite _sprite, int _count = 1)
         {
             ResourceList res = new ResourceList();
             res.AddResource(_sprite, _count);
@@ -512,7 +512,7 @@ namespace game
             return resource >= need;
         }
 
-        public bool EnoughResource(Sprite sprite, int count)
+        public bool EnoughResource(Sprite sprite, int count = 1)
         {
             if (!resource.ContainsKey(sprite))
                 return false;

@@ -286,7 +286,7 @@ public class CWorker : CPeople
         }
     }
 
-    void Update()
+    protected void Update()
     {
         if (timing_slider && timing_slider.IsActive())
         {
@@ -600,7 +600,7 @@ public class CWorker : CPeople
     /// A positive time defers the Play by a zero-second wait, so it takes effect after the current
     /// step. A time of zero sets workTime to 0.
     /// </summary>
-    public void SetWorkAnimation(string animationName, float animationTime)
+    public void SetWorkAnimation(string animationName, float animationTime = 0f)
     {
         if (animationTime > 0)
         {

@@ -7,7 +7,7 @@ namespace game
     /// </summary>
     class SingleAward
     {
-        public SingleAward(string _name, string _prof_name, bool _is_single)
+        public SingleAward(string _name, string _prof_name, bool _is_single = false)
         {
             name = _name;
             profile_name = _prof_name;

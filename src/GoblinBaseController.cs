@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace game
+{
+    public class GoblinBaseController : MonoBehaviour
+    {
+        // What setting the goblins free costs.
+        public float freedom_price;
+    }
+}

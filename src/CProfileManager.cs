@@ -65,7 +65,6 @@ namespace game
             List<string> lines = new List<string>();
             foreach (var item in getProperties())
                 lines.Add(item.Key + "=" + item.Value);
-            Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(path, lines);
         }
 

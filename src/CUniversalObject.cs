@@ -258,6 +258,10 @@ namespace game
             config.current_stage = index;
             Stage stage = config.getCurrentStage();
             NextStage = stage.next_stage;
+            // Someone else moved the stage on (a wrecked tree, a broken building): whoever still
+            // works here goes home.
+            working.ForEach(w => w.removeTarget(this));
+            working.Clear();
             is_working_now = false;
             current_work_time = 0;
             if (stage.built && index != old_index)

@@ -121,6 +121,9 @@ namespace UnityEngine
 
         public static void PointerExit(GameObject target) { next_mouse.Add(new KeyValuePair<GameObject, string>(target, "OnMouseExit")); }
 
+        /// <summary>Moves the mouse: Input.mousePosition from now on.</summary>
+        public static void MouseMove(Vector3 position) { Input.mousePosition = position; }
+
         /// <summary>Takes the hierarchy out of the scene: it never runs, and Instantiate puts copies in the scene.</summary>
         public static void MakePrefab(GameObject original)
         {

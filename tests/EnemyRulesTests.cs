@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using game;
+using UnityEngine;
+using Xunit;
+
+namespace tests
+{
+    public class EnemyRulesTests
+    {
+        static int Out(EnemyBase b)
+        {
+            return b.enemies.FindAll(e => e.isVisible()).Count;
+        }
+
+        [Fact]
+        public void BaseReleasesOnItsTimersByDayAndReusesItsPool()
+        {
+            Play.Level();
+            EnemyBase skeletons = CEnemyController.Instance.enemies_base[0];
+            List<CEnemy> pool = new List<CEnemy>(skeletons.enemies);
+            Assert.Equal(2, pool.Count);
+            Play.Do("wait 19.8");
+            Assert.Equal(0, Out(skeletons));
+            Play.Do("wait 0.4");
+            Assert.Equal(1, Out(skeletons));
+            Play.Do("wait 29.6");
+            Assert.Equal(1, Out(skeletons));
+            Play.Do("wait 0.4");
+            Assert.Equal(2, Out(skeletons));
+
+            // killed at 52 s, back in the pool at 53 s: 7 s of day, the night, 23 s of day
+            Play.Do("wait 1.8");
+            CEnemy killed = skeletons.enemies.Find(e => e.isVisible());
+            killed.HitEnemy(-1);
+            Play.Do("wait 60.5");
+            Assert.Equal(1, Out(skeletons));
+            Assert.False(killed.isVisible());
+            Play.Do("wait 1");
+            Assert.Equal(2, Out(skeletons));
+            Assert.True(killed.isVisible());
+            Assert.Equal(2, skeletons.enemies.Count);
+            Assert.All(skeletons.enemies, e => Assert.Contains(e, pool));
+        }
+
+        [Fact]
+        public void NextStepPaysUpToTheNeedOrNothing()
+        {
+            Play.Level();
+            NeedStepByStep boss = Play.Get<NeedStepByStep>("green_boss(Clone)");
+            ResourceList res = CLevelController.Instance.resource;
+            Play.Do("button worker_button", "wait 1.1", "button worker_button");
+            Assert.Equal(10, res.getValue("food"));
+            Assert.Equal(-1f, boss.getNextStep(3, 2));
+            Assert.Equal(10, res.getValue("food"));
+            Assert.Equal(0f, boss.getRatio());
+            Assert.Equal(0.4f, boss.getNextStep(2, 2));
+            Assert.Equal(2, res.getValue("food"));
+            Play.Do("key Alpha1");
+            Assert.Equal(1f, boss.getNextStep(4, 4));
+            Assert.Equal(40, res.getValue("food"));
+        }
+
+        [Fact]
+        public void BossFightStopsWhenThePaymentFails()
+        {
+            Play.Level();
+            Play.Do("button mercenary_button", "wait 1.2", "button mercenary_button", "wait 1.2");
+            Play.Do("button worker_button", "wait 1.1", "button worker_button", "wait 110");
+            CEnemy boss = Play.Get<CEnemy>("green_boss(Clone)");
+            Assert.True(boss.isVisible());
+            Play.Do("click green_boss(Clone)", "click green_boss(Clone)", "wait 8");
+            ResourceList res = CLevelController.Instance.resource;
+            float paid = Play.Get<NeedStepByStep>("green_boss(Clone)").getRatio() * 20;
+            Assert.InRange(paid, 1, 19);
+            Assert.Equal(10 - (int)paid, res.getValue("food"));
+            Assert.True(boss.isAlive());
+            Assert.Equal(0, boss.getActiveWarriorsCount());
+            Assert.Equal(0, res.getValue("boss_trophy"));
+            Assert.False(PlayerLoop.Find("boss_marker(Clone)/markers/m1").activeSelf);
+            foreach (CWorker w in CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_MERCENARY))
+                Assert.False(w.transform.Find("image").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Fight"));
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using game;
+using UnityEngine;
+using Xunit;
+
+namespace tests
+{
+    public class RoadRulesTests
+    {
+        static bool Reachable(string name)
+        {
+            return PlayerLoop.Find(name + "/reachable_mark").activeSelf;
+        }
+
+        [Fact]
+        public void RoadGraphGivesShortestTwoWayPathsAndDeadEnds()
+        {
+            Play.Level();
+            CWaypoins roads = CWaypoins.Instance;
+            // the altar road is shorter than the two hops through waypoint 1
+            Assert.Equal(new[] { 2, 3, 4, 5, 6, 7, 8 }, roads.getPath(2, 8));
+            // roads listed on their far end only
+            Assert.Equal(new[] { 0, 33, 34, 35 }, roads.getPath(0, 35));
+            Assert.Equal(new[] { 5 }, roads.getPath(5, 5));
+            Assert.True(roads.IsLeaf(23));
+            Assert.False(roads.IsLeaf(22));
+            Assert.False(roads.IsLeaf(0));
+            Assert.False(roads.IsLeaf(-1));
+        }
+
+        [Fact]
+        public void BlockersAreReachedButNotCrossed()
+        {
+            Play.Level();
+            CWaypoins roads = CWaypoins.Instance;
+            var east = roads.getPath(0, 23);
+            Assert.Equal(5, roads.isRoadDangerIndex(east));
+            Assert.Equal(-1, roads.isRoadDangerIndex(roads.getPath(0, 30)));
+            Assert.True(Reachable("road_blocker"));
+            Assert.False(Reachable("lake"));
+            Assert.False(Reachable("chest"));
+            // a walk from a blocker leaves it, the other blocker stops it
+            roads.MarkAllReachablePointFrom(21);
+            Assert.Equal(1, roads.getPoint(23).search_type);
+            Assert.Equal(1, roads.getPoint(19).search_type);
+            Assert.Equal(0, roads.getPoint(18).search_type);
+
+            Play.Do("click road_blocker", "wait 6");
+            Assert.Equal("inactive", Play.Get<CUniversalObject>("road_blocker").config.getCurrentStage().StageName);
+            Assert.Equal(7, roads.isRoadDangerIndex(east));
+            Assert.True(Reachable("lake"));
+            Assert.False(Reachable("chest"));
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using game;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace tests
+{
+    public class TimingRulesTests
+    {
+        static bool Shown(string name)
+        {
+            return PlayerLoop.Find("canvas/timing_panel/" + name).activeSelf;
+        }
+
+        [Fact]
+        public void MedalWindowsRunGoldSilverBronzeWhileDayAndNightAlternate()
+        {
+            Play.Level();
+            CLevelTiming timing = CLevelTiming.Instance;
+            Assert.Equal(120f, CLevelsConfig.Instance.getGoldTime(1));
+            Assert.Equal(0f, CLevelsConfig.Instance.getGoldTime(4));
+            Assert.Equal(0f, CLevelsConfig.Instance.getGoldTime(101));
+
+            Play.Do("wait 30");
+            Assert.Equal(0.75f, Play.Get<Image>("canvas/timing_panel/gold_image").fillAmount, 2);
+            Play.Do("wait 29.9");
+            Assert.True(timing.day_or_night);
+            Play.Do("wait 0.2");
+            Assert.False(timing.day_or_night);
+            Play.Do("wait 30");
+            Assert.True(timing.day_or_night);
+
+            Play.Do("wait 29.7");
+            Assert.Equal(3, timing.medal);
+            Assert.True(Shown("gold_image"));
+            Play.Do("wait 0.4");
+            Assert.Equal(2, timing.medal);
+            Assert.False(Shown("gold_image"));
+            Assert.True(Shown("silver_image"));
+            Assert.True(Play.Get<Animator>("canvas/timing_panel/gold_star").GetCurrentAnimatorStateInfo(0).IsName("fall"));
+
+            Play.Do("wait 79.7");
+            Assert.Equal(2, timing.medal);
+            Play.Do("wait 0.4");
+            Assert.Equal(1, timing.medal);
+            Assert.True(Shown("bronze_image"));
+            Play.Do("wait 60");
+            Assert.False(Shown("bronze_image"));
+            Assert.Equal(1, timing.medal);
+        }
+
+        [Fact]
+        public void FreezePauseStopsMedalAndDayTimersButNotTheLevelClock()
+        {
+            Play.Level();
+            CLevelTiming timing = CLevelTiming.Instance;
+            Image gold = Play.Get<Image>("canvas/timing_panel/gold_image");
+            Image day = Play.Get<Image>("canvas/timing_panel/day_timer");
+            Play.Do("click freeze_altar", "wait 7");
+            Assert.Equal("active_stage", Play.Get<CUniversalObject>("freeze_altar").config.getCurrentStage().StageName);
+            float gold_fill = gold.fillAmount, day_fill = day.fillAmount, clock = timing.game_main_timer;
+            Play.Do("wait 5");
+            Assert.Equal(gold_fill, gold.fillAmount);
+            Assert.Equal(day_fill, day.fillAmount);
+            Assert.Equal(clock + 5, timing.game_main_timer, 1);
+            Play.Do("wait 6");
+            Assert.True(gold.fillAmount < gold_fill);
+        }
+
+        [Fact]
+        public void ProfileBonusesStretchGoldAndDayTimers()
+        {
+            ResultRulesTests.Level("bonus14_=1", "bonus19_=1");
+            CLevelTiming timing = CLevelTiming.Instance;
+            Play.Do("wait 30");
+            Assert.Equal(100f / 130, Play.Get<Image>("canvas/timing_panel/gold_image").fillAmount, 2);
+            Play.Do("wait 39.9");
+            Assert.True(timing.day_or_night);
+            Play.Do("wait 0.2");
+            Assert.False(timing.day_or_night);
+            Play.Do("wait 25.1");
+            Assert.True(timing.day_or_night);
+        }
+
+        [Fact]
+        public void RelaxModeKeepsTheGoldMedal()
+        {
+            ResultRulesTests.Level("difficulty=0");
+            Play.Do("wait 125");
+            Assert.Equal(3, CLevelTiming.Instance.medal);
+            Assert.True(Shown("gold_image"));
+        }
+    }
+}

@@ -62,8 +62,8 @@ namespace example
         {
             GameObject marker = Pic(null, "target_marker").gameObject;
             PlayerLoop.MakePrefab(marker);
-            CEnemy skeleton = Enemy<CEnemy>("skeleton", E_ENEMY_TYPES.ENEMY_SKELETON, 3, 1, "skull", marker);
-            CEnemy witch = Enemy<CEnemy>("witch", E_ENEMY_TYPES.ENEMY_WITCH, 3, 1.2f, "witch_hat", marker);
+            CEnemy skeleton = Enemy<CEnemy>("Skeleton", E_ENEMY_TYPES.ENEMY_SKELETON, 3, 1, "skull", marker);
+            CEnemy witch = Enemy<CEnemy>("Witch", E_ENEMY_TYPES.ENEMY_WITCH, 3, 1.2f, "witch_hat", marker);
 
             CEnemy boss = Enemy<CEnemy>("green_boss", E_ENEMY_TYPES.ENEMY_GREEN_BOSS, 10, 0.6f, "boss_trophy");
             boss.gameObject.Add<NeedStepByStep>(n => { n.Resource = Art("food"); n.step = 2; n.need_count = 20; });

@@ -116,7 +116,7 @@ namespace tests
         {
             Play.Level();
             // the skeletons (out at 20 s) get what the black knight's last stage sets
-            foreach (GameObject skeleton in All("skeleton(Clone)"))
+            foreach (GameObject skeleton in All("Skeleton(Clone)"))
                 skeleton.GetComponent<CEnemy>().immune_type = IMMUNE_TYPE.ONLY_ALTAR_SPELL;
             Play.Do("wait 19");
             Altar("kill", 6);
@@ -314,7 +314,7 @@ namespace tests
             Assert.Equal("game_cursor", Cursor.texture.name);
             Play.Do("hover food_field");
             Assert.Equal("finger_cursor", Cursor.texture.name);
-            Play.Do("leave food_field", "hover skeleton(Clone)");
+            Play.Do("leave food_field", "hover Skeleton(Clone)");
             Assert.Equal("attack_cursor", Cursor.texture.name);
             Play.Do("button cursor_button");
             Assert.Null(Cursor.texture);

@@ -51,7 +51,7 @@ namespace tests
         {
             Play.Level();
             Play.Do("wait 19.9");
-            CEnemy skeleton = Play.Get<CEnemy>("skeleton(Clone)");
+            CEnemy skeleton = Play.Get<CEnemy>("Skeleton(Clone)");
             Assert.False(skeleton.isVisible());
             Play.Do("wait 1.6", "click tower", "click tower", "click tower", "wait 0.3");
             Assert.True(skeleton.isVisible() && skeleton.transform.position.x > -2f);
@@ -63,8 +63,8 @@ namespace tests
         {
             Play.Level();
             Play.Do("wait 21");
-            CEnemy skeleton = Play.Get<CEnemy>("skeleton(Clone)");
-            Play.Do("click skeleton(Clone)", "wait 1");
+            CEnemy skeleton = Play.Get<CEnemy>("Skeleton(Clone)");
+            Play.Do("click Skeleton(Clone)", "wait 1");
             Assert.True(CUnitController.Instance.getWorkerByType(E_PEOPLE_TYPE.E_HERO).getCurrentStateInfo().IsName("Fight"));
             Play.Do("wait 4");
             Assert.Equal(1, Res("skull"));

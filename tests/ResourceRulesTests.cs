@@ -24,7 +24,7 @@ namespace tests
         {
             Play.Level();
             ResourceList res = CLevelController.Instance.resource;
-            Sprite skull = Play.Get<SpriteRenderer>("skeleton(Clone)").sprite;
+            Sprite skull = Play.Get<SpriteRenderer>("Skeleton(Clone)").sprite;
             Assert.Equal(0, res[skull]);
             Assert.True(res >= List(50, 30));
             Assert.False(res >= List(50, 31));
@@ -62,7 +62,7 @@ namespace tests
         {
             Play.Level();
             CLevelController level = CLevelController.Instance;
-            Sprite skull = Play.Get<SpriteRenderer>("skeleton(Clone)").sprite;
+            Sprite skull = Play.Get<SpriteRenderer>("Skeleton(Clone)").sprite;
             ResourceList income = new ResourceList(Base(0), 5);
             income.AddResource(skull, 1);
             level.AddResource(income);
@@ -84,7 +84,7 @@ namespace tests
             Assert.Equal(10f, Play.Get<CUniversalObject>("lake_altar").config.getStageByName("active_stage").WorkTime);
             Assert.Equal(7.2f, Play.Get<YankeeBuilding>("mill").work_timer, 3);
             Assert.Equal(8f, Play.Get<YankeeBuilding>("lumbercamp").work_timer);
-            Assert.Equal(0.9f, Play.Get<CEnemy>("skeleton(Clone)").speed, 3);
+            Assert.Equal(0.9f, Play.Get<CEnemy>("Skeleton(Clone)").speed, 3);
             Assert.Equal(0.6f, Play.Get<CEnemy>("green_boss(Clone)").speed, 3);
         }
     }

@@ -43,6 +43,21 @@ namespace tests
         }
 
         [Fact]
+        public void BlockedBaseSwitchesOnAndOffWithItsBlocker()
+        {
+            Play.Level();
+            EnemyBase witches = CEnemyController.Instance.enemies_base[1];
+            CUniversalObject lake = Play.Get<CUniversalObject>("lake");
+            Assert.False(witches.Enable);
+            lake.GoToNextStage();
+            Play.Do("wait 0.1");
+            Assert.True(witches.Enable);
+            lake.GoToNextStage();
+            Play.Do("wait 0.1");
+            Assert.False(witches.Enable);
+        }
+
+        [Fact]
         public void NextStepPaysUpToTheNeedOrNothing()
         {
             Play.Level();

@@ -88,11 +88,4 @@ namespace UnityEngine
         public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return predicate(); } }
     }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
 }

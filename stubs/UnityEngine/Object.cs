@@ -51,15 +51,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Transform parent) { return Copier.Instantiate(original, parent); }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Copier.Instantiate(original, null);
-            Transform t = copy is GameObject g ? g.transform : ((Component)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
-
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }

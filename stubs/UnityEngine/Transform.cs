@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Place in the hierarchy and plain values: position is the parent's position plus
-    /// localPosition (no rotation or scale composed), rotations are stored as given.
+    /// localPosition (no rotation or scale composed).
     /// </summary>
     public class Transform : Component, IEnumerable
     {
@@ -15,7 +15,6 @@ namespace UnityEngine
         [NonSerialized] internal List<Transform> children = new List<Transform>();
         Vector3 local_position;
         Vector3 local_scale = new Vector3(1, 1, 1);
-        Quaternion local_rotation = Quaternion.identity;
 
         public Transform parent { get { return parent_t; } set { SetParent(value, true); } }
 
@@ -69,10 +68,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return local_position; } set { local_position = value; } }
         public Vector3 localScale { get { return local_scale; } set { local_scale = value; } }
-        public Quaternion localRotation { get { return local_rotation; } set { local_rotation = value; } }
-        public Quaternion rotation { get { return local_rotation; } set { local_rotation = value; } }
-        public Vector3 eulerAngles { get { return local_rotation.eulerAngles; } set { local_rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 
         public Vector3 position
         {
@@ -103,7 +98,6 @@ namespace UnityEngine
             foreach (Transform c in children) c.parent_t = this;
             local_position = old.local_position;
             local_scale = old.local_scale;
-            local_rotation = old.local_rotation;
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine for this project: Vector2, Vector3 and Quaternion. Not the engine.
+// Stand-in of the Unity engine for this project: Vector2 and Vector3. Not the engine.
 using System;
 
 namespace UnityEngine
@@ -77,53 +77,5 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Vector3 v && Equals(v); }
         public override int GetHashCode() { return HashCode.Combine(x, y, z); }
         public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")"; }
-    }
-
-    /// <summary>A rotation; Euler angles in degrees applied z, then x, then y, as the engine does.</summary>
-    public struct Quaternion
-    {
-        public float x, y, z, w;
-
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-        public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
-
-        static Quaternion Axis(float deg, float ax, float ay, float az)
-        {
-            float h = deg * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h);
-            return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(h));
-        }
-
-        public static Quaternion Euler(float x, float y, float z) { return Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1); }
-        public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-                float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1f, 1f)), ey = (float)Math.Atan2(m02, m22), ez = (float)Math.Atan2(m10, m11);
-                return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360f), Mathf.Repeat(ey * Mathf.Rad2Deg, 360f), Mathf.Repeat(ez * Mathf.Rad2Deg, 360f));
-            }
-            set { this = Euler(value); }
-        }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            Quaternion r = q * new Quaternion(v.x, v.y, v.z, 0) * new Quaternion(-q.x, -q.y, -q.z, q.w);
-            return new Vector3(r.x, r.y, r.z);
-        }
-
-        public override string ToString() { return eulerAngles.ToString(); }
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         // runtime state: a copy starts afresh, as in the engine
         [NonSerialized] List<Run> runs = new List<Run>();
         [NonSerialized] HashSet<int> triggers = new HashSet<int>();
-        static readonly Dictionary<int, string> hashed_names = new Dictionary<int, string>();
 
         class Run
         {
@@ -44,7 +43,6 @@ namespace UnityEngine
         {
             uint h = 2166136261;
             foreach (char c in name) h = (h ^ c) * 16777619;
-            lock (hashed_names) hashed_names[(int)h] = name;
             return (int)h;
         }
 
@@ -104,21 +102,9 @@ namespace UnityEngine
             run.time = normalizedTime * Length(layer, stateName);
         }
 
-        /// <summary>By the hash of the state's short name or of "Layer.state".</summary>
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            string n;
-            lock (hashed_names) hashed_names.TryGetValue(stateNameHash, out n);
-            if (n == null) return;
-            if (layer >= 0 && n.StartsWith(LayerName(layer) + ".")) n = n.Substring(LayerName(layer).Length + 1);
-            else if (layer < 0 && n.StartsWith(LayerName(0) + ".")) n = n.Substring(LayerName(0).Length + 1);
-            Play(n, layer, normalizedTime);
-        }
-
         public void SetTrigger(int id) { if (controller != null) triggers.Add(id); }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void ResetTrigger(int id) { triggers.Remove(id); }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -130,7 +116,6 @@ namespace UnityEngine
                 shortNameHash = StringToHash(run.state),
                 fullPathHash = StringToHash(LayerName(layerIndex) + "." + run.state),
                 length = length,
-                normalizedTime = length > 0f ? run.time / length : 0f,
             };
         }
 
@@ -171,10 +156,6 @@ namespace UnityEngine
         public int fullPathHash;
         /// <summary>Seconds of the state.</summary>
         public float length;
-        /// <summary>Time in the state over its length (past 1 when it has played longer).</summary>
-        public float normalizedTime;
-
-        public int nameHash { get { return fullPathHash; } }
 
         /// <summary>True for the state's short name or its "Layer.state" path.</summary>
         public bool IsName(string name)

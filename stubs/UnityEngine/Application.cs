@@ -19,8 +19,5 @@ namespace UnityEngine
                 return path;
             }
         }
-
-        /// <summary>Only says so: the host decides when to stop.</summary>
-        public static void Quit() { PlayerLoop.Log("Application.Quit"); }
     }
 }

@@ -13,17 +13,7 @@ namespace UnityEngine
     }
 
     /// <summary>A placeholder image: its name is what tells sprites apart.</summary>
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
-        }
-    }
+    public class Sprite : Object { }
 
     public class Shader : Object
     {
@@ -51,21 +41,13 @@ namespace UnityEngine
 
     /// <summary>
     /// Reading material or materials gives this renderer its own copies of the shared materials
-    /// the first time, as the engine does; sharedMaterial(s) are the assets themselves.
+    /// the first time, as the engine does.
     /// </summary>
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         Material[] shared = new Material[0];
         [NonSerialized] bool instanced;
-
-        /// <summary>Enabled on an active object (no camera culls here).</summary>
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-
-        public Material[] sharedMaterials { get { return (Material[])shared.Clone(); } set { shared = (Material[])value.Clone(); instanced = false; } }
-        public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { sharedMaterials = new[] { value }; } }
 
         public Material[] materials
         {
@@ -90,8 +72,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class SkinnedMeshRenderer : Renderer { }
@@ -103,7 +83,6 @@ namespace UnityEngine
 
         public void Play(bool withChildren = true) { isPlaying = true; }
         public void Stop(bool withChildren = true) { isPlaying = false; }
-        public void Clear(bool withChildren = true) { }
     }
 
     /// <summary>The engine's glow behaviour; scripts reach it by name (GetComponent("Halo")).</summary>

@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         public float aspect { get; set; } = (float)Screen.width / Screen.height;
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
 
         /// <summary>The first enabled camera on an active object in the scene.</summary>
         public static Camera main
@@ -30,17 +29,7 @@ namespace UnityEngine
             return new Vector3(c.x + (p.x - 0.5f) * 2f * h * aspect, c.y + (p.y - 0.5f) * 2f * h, c.z + p.z);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            float h = orthographicSize;
-            return new Vector3((p.x - c.x) / (2f * h * aspect) + 0.5f, (p.y - c.y) / (2f * h) + 0.5f, p.z - c.z);
-        }
-
         public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z); }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
     }
 
     /// <summary>The window in pixels; the host may set another size.</summary>
@@ -56,13 +45,10 @@ namespace UnityEngine
     {
         /// <summary>The texture of the last SetCursor (null: the system cursor); not an engine member.</summary>
         public static Texture2D texture { get; private set; }
-        public static Vector2 hotspot { get; private set; }
-        public static bool visible { get; set; } = true;
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
             Cursor.texture = texture;
-            Cursor.hotspot = hotspot;
         }
     }
 }

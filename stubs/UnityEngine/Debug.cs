@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public static void Log(object message) { PlayerLoop.Log(message?.ToString() ?? "Null"); }
         public static void LogWarning(object message) { PlayerLoop.Log("Warning: " + message); }
-        public static void LogError(object message) { PlayerLoop.Log("Error: " + message); }
     }
 }

@@ -10,10 +10,7 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-    }
+    public class EventSystem : UIBehaviour { }
 
     public class BaseEventData
     {
@@ -22,11 +19,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
-
-        public Vector2 position { get; set; }
-        public InputButton button { get; set; }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 

@@ -12,10 +12,6 @@ namespace UnityEngine
         Transform own_transform;
 
         public Transform transform { get { return own_transform; } }
-        public string tag { get; set; } = "Untagged";
-        public GameObject gameObject { get { return this; } }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -53,8 +49,6 @@ namespace UnityEngine
             if (value && !was && activeInHierarchy) PlayerLoop.ActivateTree(this);
             else if (!value && was) PlayerLoop.DeactivateTree(this);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -133,29 +127,6 @@ namespace UnityEngine
                 if (includeInactive || g.activeInHierarchy)
                     list.AddRange(g.GetComponents<T>());
             return list.ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = own_transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        /// <summary>An active scene object by name, or by path from a root ("a/b").</summary>
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                GameObject found = PlayerLoop.FindPath(name.TrimStart('/'));
-                return found != null && found.activeInHierarchy ? found : null;
-            }
-            foreach (GameObject g in PlayerLoop.AllSceneObjects())
-                if (g.name == name && g.activeInHierarchy) return g;
-            return null;
         }
     }
 }

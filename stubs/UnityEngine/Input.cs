@@ -8,16 +8,12 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> keys_up = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> keys_down = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> keys_held = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetKeyUp(KeyCode key) { return keys_up.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return keys_down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys_held.Contains(key); }
         public static bool GetMouseButtonUp(int button) { return keys_up.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return keys_down.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButton(int button) { return keys_held.Contains(KeyCode.Mouse0 + button); }
     }
 
     public enum KeyCode

@@ -25,12 +25,6 @@ namespace UnityEngine
             if (routine != null && routine.owner == this) routine.done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in PlayerLoop.coroutines)
-                if (c.owner == this && c.routine == routine) c.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in PlayerLoop.coroutines)

@@ -19,8 +19,6 @@ namespace UnityEngine
         internal virtual string GetName() { return object_name; }
         internal virtual void SetName(string value) { object_name = value ?? ""; }
 
-        public int GetInstanceID() { return instance_id; }
-
         /// <summary>True when the object is gone (destroyed, or the object it belongs to is).</summary>
         internal virtual bool IsDead() { return destroyed; }
 
@@ -68,12 +66,6 @@ namespace UnityEngine
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keep_on_load = true;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
         }
 
         /// <summary>The scene objects of that type (or their components) that are active in the hierarchy.</summary>
@@ -176,7 +168,6 @@ namespace UnityEngine
         {
             var g = new GameObject(src.name);
             g.active_self = src.active_self;
-            g.tag = src.tag;
             map[src] = g;
             foreach (Component c in src.components)
             {

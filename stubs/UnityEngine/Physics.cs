@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
@@ -28,9 +27,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
-
-        public virtual Bounds bounds { get { return new Bounds(Center, Vector3.zero); } }
 
         /// <summary>Whether the point lies in the shape; false when the collider is off.</summary>
         public bool OverlapPoint(Vector2 point) { return isActiveAndEnabled && Inside(point); }
@@ -46,7 +42,6 @@ namespace UnityEngine
         /// <summary>The radius scaled by the larger of |scale.x| and |scale.y|.</summary>
         float WorldRadius { get { Vector3 s = transform.localScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)); } }
 
-        public override Bounds bounds { get { float r = WorldRadius; return new Bounds(Center, new Vector3(2 * r, 2 * r, 0)); } }
         internal override bool Inside(Vector2 p) { return (p - Center).sqrMagnitude <= WorldRadius * WorldRadius; }
     }
 
@@ -54,7 +49,7 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = Vector2.one;
 
-        public override Bounds bounds
+        public Bounds bounds
         {
             get
             {

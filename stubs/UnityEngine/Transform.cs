@@ -28,8 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -106,8 +104,6 @@ namespace UnityEngine
     {
         Vector2 size_delta;
         Vector2 pivot_v = new Vector2(0.5f, 0.5f);
-        Vector2 anchor_min = new Vector2(0.5f, 0.5f);
-        Vector2 anchor_max = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -117,8 +113,6 @@ namespace UnityEngine
 
         public Vector2 sizeDelta { get { return size_delta; } set { size_delta = value; } }
         public Vector2 pivot { get { return pivot_v; } set { pivot_v = value; } }
-        public Vector2 anchorMin { get { return anchor_min; } set { anchor_min = value; } }
-        public Vector2 anchorMax { get { return anchor_max; } set { anchor_max = value; } }
 
         public Rect rect
         {

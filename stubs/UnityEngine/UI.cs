@@ -9,18 +9,13 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
-        public bool preserveAspect { get; set; }
         float fill_amount = 1f;
 
         /// <summary>0..1, clamped.</summary>
@@ -30,7 +25,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Selectable : UIBehaviour
@@ -54,30 +48,25 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>value stays within minValue..maxValue; a change calls onValueChanged.</summary>
+    /// <summary>value stays within 0..1; a change calls onValueChanged.</summary>
     public class Slider : Selectable
     {
         [Serializable]
         public class SliderEvent : UnityEvent<float> { }
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        float min_value, max_value = 1f, current;
-
-        public float minValue { get { return min_value; } set { min_value = value; this.value = current; } }
-        public float maxValue { get { return max_value; } set { max_value = value; this.value = current; } }
+        float current;
 
         public float value
         {
             get { return current; }
             set
             {
-                float v = Mathf.Clamp(value, min_value, max_value);
+                float v = Mathf.Clamp01(value);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);
             }
         }
-
-        public float normalizedValue { get { return max_value > min_value ? (current - min_value) / (max_value - min_value) : 0f; } }
     }
 }

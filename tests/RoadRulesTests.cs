@@ -50,5 +50,25 @@ namespace tests
             Assert.True(Reachable("lake"));
             Assert.False(Reachable("chest"));
         }
+
+        [Fact]
+        public void LakeAltarNeedsNothingWhileEveryWorkerIsStuckAndItsNeedComesBack()
+        {
+            Play.Level();
+            CUniversalObject lake = Play.Get<CUniversalObject>("lake");
+            Stage press = Play.Get<CUniversalObject>("lake_altar").config.getStageByName("press_stage");
+            Play.Get<CUniversalObject>("road_blocker").GoToNextStage();
+            lake.GoToNextStage();
+            foreach (CWorker w in CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_WORKER))
+                w.moveTo(23);
+            Play.Do("wait 9.5");
+            lake.GoToNextStage();
+            Play.Do("wait 5");
+            Assert.All(CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_WORKER), w => Assert.True(w.hasProblemOnRoad()));
+            Assert.True(press.Need.Resources.isEmpy());
+            lake.GoToNextStage();
+            Play.Do("wait 1");
+            Assert.Equal(5, press.Need.Resources.getValue("mana"));
+        }
     }
 }

@@ -35,6 +35,7 @@ namespace example
                 Set(controller, cursor, new Texture2D(32, 32) { name = cursor });
             game.Add<CLevelsConfig>(c => c.LevelsGoldTime.AddRange(new float[] { 0, 120, 120, 120 }));
             game.Add<TextReplaceController>();
+            CSoundManager.button_click = new AudioClip { name = "button_click" };
         }
 
         /// <summary>

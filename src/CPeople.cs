@@ -219,10 +219,7 @@ namespace game
         public virtual void setVisible(bool b)
         {
             visible = b;
-            foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
-            {
-                r.enabled = b;
-            }
+            CommonIncludes.setAllChildVisible(gameObject, b);
         }
 
         public bool isVisible()

@@ -130,10 +130,10 @@ namespace game
         {
             if (!target)
                 return;
-            foreach (CWorker w in workers.FindAll(w => w.getTarget() == target))
+            foreach (CWorker worker in workers.FindAll(w => w.getTarget() == target))
             {
-                if (working_too || !w.getCurrentStateInfo().IsName("Work"))
-                    w.removeTarget(target);
+                if (working_too || !worker.getCurrentStateInfo().IsName("Work"))
+                    worker.removeTarget(target);
             }
         }
 

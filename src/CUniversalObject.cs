@@ -68,8 +68,8 @@ namespace game
         private AudioSource audio_source;
 
         /// <summary>
-        /// Runs once from CLevelController.addAllObjects: enters the start stage without the
-        /// level callbacks (the objectives are not set up yet).
+        /// Enters the start stage without the level callbacks: CLevelController.addAllObjects
+        /// calls it before the objectives are set up (WorkerIceBlock for a new block).
         /// </summary>
         public void LevelStart()
         {
@@ -195,9 +195,7 @@ namespace game
                 return;
             }
             working.Add(worker);
-            GameObject timing = CommonIncludes.getChildGameObject(worker.gameObject, "timing");
-            if (timing)
-                timing.SetActive(true);
+            worker.setEffectByName("timing", true);
             worker.SetWorkAnimation(work_animation, stage.WorkTime / workSpeed());
             startTimer();
         }
@@ -240,17 +238,13 @@ namespace game
             }
         }
 
+        /// <summary>
+        /// Ends the current stage and enters NextStage: stage events, a constructed building, the
+        /// objectives and the road danger follow.
+        /// </summary>
         public void GoToNextStage()
         {
-            setStage(NextStage);
-        }
-
-        /// <summary>
-        /// Ends the current stage and enters the stage at index: stage events, a constructed
-        /// building, the objectives and the road danger follow.
-        /// </summary>
-        private void setStage(int index)
-        {
+            int index = NextStage;
             bool was_blocking = isBlockingRoad();
             int old_index = config.current_stage;
             config.getCurrentStage().on_stage_end.Invoke();

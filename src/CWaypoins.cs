@@ -165,8 +165,7 @@ namespace game
             List<int> free = new List<int>();
             for (int i = 0; i < points.Count; i++)
             {
-                int index = i;
-                if (points[i].search_type > 0 && !CLevelController.Instance.objects_list.Exists(o => o.place_pos == index))
+                if (points[i].search_type > 0 && !CLevelController.Instance.objects_list.Exists(o => o.place_pos == i))
                     free.Add(i);
             }
             return free[UnityEngine.Random.Range(0, free.Count)];

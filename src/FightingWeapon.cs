@@ -24,7 +24,7 @@ namespace game
 
         /// <summary>
         /// Sends the unit at the enemy's waypoint. False when the unit is busy or, with check_road,
-        /// when no road leads there (BossController picks a unit that can come and skips the check).
+        /// when no road leads there (the bosses pick a free unit that can come and skip the check).
         /// </summary>
         public bool addTargetEnemy(CEnemy _enemy, bool check_road = true)
         {

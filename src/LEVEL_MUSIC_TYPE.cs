@@ -2,7 +2,6 @@ namespace game
 {
     public enum LEVEL_MUSIC_TYPE
     {
-        NORMAL,
-        BOSS
+        NORMAL
     }
 }

@@ -32,29 +32,26 @@ namespace game
                 instance = this;
         }
 
-        static Dictionary<string, string> getStrings()
-        {
-            if (strings != null && strings_language == language)
-                return strings;
-            strings_language = language;
-            strings = new Dictionary<string, string>();
-            string file = Path.Combine(AppContext.BaseDirectory, "Strings", language + ".txt");
-            foreach (string line in File.ReadAllLines(file))
-            {
-                int i = line.IndexOf('=');
-                if (i > 0)
-                    strings[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
-            }
-            return strings;
-        }
-
         /// <summary>
-        /// The key itself when the table has no such key.
+        /// The key itself when the table has no such key. The table is read on first use and
+        /// again when the language changes.
         /// </summary>
         public static string getTextByKey(string key)
         {
+            if (strings == null || strings_language != language)
+            {
+                strings_language = language;
+                strings = new Dictionary<string, string>();
+                string file = Path.Combine(AppContext.BaseDirectory, "Strings", language + ".txt");
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    int i = line.IndexOf('=');
+                    if (i > 0)
+                        strings[line.Substring(0, i).Trim()] = line.Substring(i + 1).Trim();
+                }
+            }
             string text;
-            return getStrings().TryGetValue(key, out text) ? text : key;
+            return strings.TryGetValue(key, out text) ? text : key;
         }
 
         public static string getTextWithParameter<T>(string key, T value)

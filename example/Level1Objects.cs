@@ -287,11 +287,7 @@ namespace example
 
         static void Altars()
         {
-            Toggle(Altar<FreezeEnemy>("freeze", 2, f => f.iceblock_prefab = ice_block), (f, b) =>
-            {
-                f.enableAltar(b);
-                timing.StartCoroutine(timing.setFreezePause(b));
-            });
+            Toggle(Altar<FreezeEnemy>("freeze", 2, f => f.iceblock_prefab = ice_block), (f, b) => f.enableAltar(b));
             Toggle(Altar<FrozenLake>("lake", 3), (l, b) => l.enableAltar(b));
             Once(Altar<GrowUpGold>("gold", 4), g => g.grow());
             Once(Altar<GrowUpTree>("tree", 5), g => g.grow());

@@ -19,7 +19,6 @@ namespace example
 
         static GameObject canvas;
         static CLevelController level;
-        static CLevelTiming timing;
 
         public static void Build()
         {
@@ -190,7 +189,7 @@ namespace example
             Animators.Add(halo);
 
             GameObject panel = Obj("timing_panel", canvas, 0, 330, true, true);
-            timing = panel.Add<CLevelTiming>(t =>
+            panel.Add<CLevelTiming>(t =>
             {
                 t.gold_image = Image(panel, "gold_image").gameObject;
                 t.silver_image = Image(panel, "silver_image").gameObject;

@@ -205,15 +205,14 @@ namespace game
             CSoundManager.StartSound(this, audioSource, LevelSounds.Instance.add_resource, 0f);
             // First pass updates the stockpile; the second pass below runs after
             // updateResourceStrings so the animation and income text see the new totals. Resources
-            // that isNeedShow rejects are skipped here but still counted in all_level_resource.
+            // that isNeedShow rejects are skipped here.
             foreach (var item in res)
             {
                 if (!ResourceList.isNeedShow(item.Key))
                     continue;
                 resource.AddResource(item.Key, item.Value);
+                all_level_resource.AddResource(item.Key, item.Value);
             }
-
-            all_level_resource.AddResourceList(res);
 
             updateResourceStrings();
 
@@ -248,14 +247,13 @@ namespace game
             foreach (var item in res)
             {
                 // By default only resources that isNeedShow rejects are added silently; all_types
-                // adds every entry. All entries are counted in all_level_resource either way.
+                // adds every entry.
                 if (ResourceList.isNeedShow(item.Key) && !all_types)
                     continue;
 
                 resource.AddResource(item.Key, item.Value);
+                all_level_resource.AddResource(item.Key, item.Value);
             }
-
-            all_level_resource.AddResourceList(res);
 
             updateResourceStrings();
         }
@@ -659,9 +657,11 @@ namespace game
 
             StartCoroutine(showTotalScore(total_points));
 
+            int level = GameController.Current_level_number;
+            last_best_time = CProfileManager.getProperty("level" + level + "_best_time");
+            last_total_points = CProfileManager.getProperty("level" + level + "_last_total");
             CInGameAwards.Instance.saveResults(this);
 
-            int level = GameController.Current_level_number;
             int last_medal = CProfileManager.getProperty("level" + level + "_medal");
 
             if (CLevelTiming.Instance.medal > last_medal)
@@ -677,12 +677,10 @@ namespace game
             }
             CProfileManager.setProperty("level" + level + "_complete_count", CProfileManager.getProperty("level" + level + "_complete_count") + 1);
             CProfileManager.setProperty("level" + level + "_last_time", (int)CLevelTiming.Instance.game_main_timer);
-            last_best_time = CProfileManager.getProperty("level" + level + "_best_time");
             // A stored best time of zero is treated as no best yet.
             if ((last_best_time > CLevelTiming.Instance.game_main_timer)|| last_best_time == 0)
                 CProfileManager.setProperty("level" + level + "_best_time", (int)CLevelTiming.Instance.game_main_timer);
 
-            last_total_points = CProfileManager.getProperty("level" + level + "_last_total");
             CProfileManager.setProperty("level" + level + "_last_total", total_points);
             int best_points = CProfileManager.getProperty("level" + level + "_best_total");
             // When the level's best total improves, full_game_total grows by the improvement. For

@@ -58,6 +58,8 @@ namespace game
             workers.Add(worker);
             worker.isInactive = false;
             worker.FreeMe();
+            foreach (SuperMercenary super_mercenary in FindObjectsOfType<SuperMercenary>())
+                super_mercenary.upgradeWarriorPower(worker);
         }
 
         public List<CWorker> getWorkers()

@@ -48,6 +48,7 @@ namespace game
                 if (freeze_zone && CEnemyController.Instance.getEnemiesInZone(freeze_zone.GetComponent<Collider2D>()).Count > 0)
                     CLevelController.Instance.AddHidenResources(freeze_sprite, 1);
 
+                CLevelTiming.Instance.StartCoroutine(CLevelTiming.Instance.setFreezePause(true));
             } else
             {
                 // While enemies remain in the freeze zone, the thaw is skipped entirely and blocks
@@ -67,6 +68,7 @@ namespace game
                 // The blocks list only ever holds blocks created by this component.
                 blocks.ForEach(bk => Destroy(bk.gameObject));
                 blocks.Clear();
+                CLevelTiming.Instance.StartCoroutine(CLevelTiming.Instance.setFreezePause(false));
             }
         }
     }

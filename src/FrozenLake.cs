@@ -17,7 +17,7 @@ namespace game
         void Start()
         {
             uni_object = gameObject.GetComponent<CUniversalObject>();
-            // The original need list is stored once so Update can restore it after clearing it.
+            // The original need list is stored once so Update can put it back after an empty list stood in.
             default_need = uni_object.config.getStageByName("press_stage").Need.Resources;
         }
 
@@ -60,7 +60,7 @@ namespace game
             List<CWorker> workers = CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_WORKER);
             workers.RemoveAll(w => w.hasProblemOnRoad()); // вычистить плохих работяг со своего пути
 
-            // With no usable worker the need is an empty list, so default_need stays as it was.
+            // With no usable worker an empty list stands in for the need; otherwise default_need is back.
             if (workers.Count == 0)
                 uni_object.config.getStageByName("press_stage").Need.Resources = new ResourceList();
             else

@@ -39,7 +39,7 @@ namespace game
             }));
         }
 
-        // вызывается из CAppController::createUnitWithTitle
+        // вызывается из CUnitController::AddWorker
         public void upgradeWarriorPower(CWorker war)
         {
             // Units created while the altar is on get the boosted damage right away.

@@ -189,7 +189,7 @@ namespace game
             complete_se_text.GetComponent<Text>().text = (CProfileManager.getProperty("level"+ standard_levels.Count+"_medal") > 0 ? max_standard_count : (max_standard_count - 1)) + "/" + standard_levels.Count;
 
             //update complete text for maps
-            complete_ce_text.GetComponent<Text>().text = (CProfileManager.getProperty("level" + collect_levels.Count + "_medal") > 0 ? (max_collect_count - 50) : (max_collect_count - 51)) + "/" + collect_levels.Count;
+            complete_ce_text.GetComponent<Text>().text = (CProfileManager.getProperty("level" + (50 + collect_levels.Count) + "_medal") > 0 ? (max_collect_count - 50) : (max_collect_count - 51)) + "/" + collect_levels.Count;
 
 
             //move map to right position

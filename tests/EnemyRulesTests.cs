@@ -76,6 +76,14 @@ namespace tests
         }
 
         [Fact]
+        public void MercenaryHiredDuringTheSuperSpellGetsTheSuperDamage()
+        {
+            Play.Level();
+            Play.Do("key Alpha3", "click mercenary_altar", "wait 9", "button mercenary_button", "wait 3");
+            Assert.Equal(1000f, Play.Get<FightingWeapon>("mercenary(Clone)").damage);
+        }
+
+        [Fact]
         public void BossFightStopsWhenThePaymentFails()
         {
             Play.Level();

@@ -71,8 +71,8 @@ namespace tests
             level.AddHidenResources(income);
             Assert.Equal(55, level.resource[Base(0)]);
             Assert.Equal(1, level.resource[skull]);
-            Assert.Equal(10, level.all_level_resource[Base(0)]);
-            Assert.Equal(2, level.all_level_resource[skull]);
+            Assert.Equal(5, level.all_level_resource[Base(0)]);
+            Assert.Equal(1, level.all_level_resource[skull]);
         }
 
         [Fact]

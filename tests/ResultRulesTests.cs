@@ -93,6 +93,14 @@ namespace tests
             Assert.Equal(7, p["award2_"]);
             Assert.Equal(100, p["award14_"]);
             Assert.Equal(5, p["award5_"]);
+            Assert.Equal(0, p["award25_"]);
+        }
+
+        [Fact]
+        public void CollectionMapCountsOnlyCollectionMedals()
+        {
+            Play.Start("MapScene", Profile("level5_medal=3", "level51_medal=-1"));
+            Assert.Equal("0/5", Play.Get<Text>("complete_ce_text").text);
         }
 
         [Fact]

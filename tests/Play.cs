@@ -17,7 +17,7 @@ namespace tests
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", profile_dir ?? Directory.CreateTempSubdirectory().FullName);
             PlayerLoop.Reset();
-            PlayerLoop.Log = s => { };
+            PlayerLoop.Log = line => Assert.False(line.StartsWith("Exception"), line);
             UnityEngine.Random.InitState(1);
             Scenes.Register();
             PlayerLoop.LoadScene(scene);

@@ -10,7 +10,7 @@ using Xunit;
 namespace tests
 {
     /// <summary>
-    /// Jobs 12-33 of the plan: the altars, bubbles, dialog, tutorial, timing, level end, menus,
+    /// Jobs 12-33: the altars, bubbles, dialog, tutorial, timing, level end, menus,
     /// cheats, the map and the cursors, each played with the example's typed commands.
     /// </summary>
     public class AltarAndMenuJobTests

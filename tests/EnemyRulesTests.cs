@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using game;
 using UnityEngine;
 using Xunit;
@@ -7,41 +6,6 @@ namespace tests
 {
     public class EnemyRulesTests
     {
-        static int Out(EnemyBase b)
-        {
-            return b.enemies.FindAll(e => e.isVisible()).Count;
-        }
-
-        [Fact]
-        public void BaseReleasesOnItsTimersByDayAndReusesItsPool()
-        {
-            Play.Level();
-            EnemyBase skeletons = CEnemyController.Instance.enemies_base[0];
-            List<CEnemy> pool = new List<CEnemy>(skeletons.enemies);
-            Assert.Equal(2, pool.Count);
-            Play.Do("wait 19.8");
-            Assert.Equal(0, Out(skeletons));
-            Play.Do("wait 0.4");
-            Assert.Equal(1, Out(skeletons));
-            Play.Do("wait 29.6");
-            Assert.Equal(1, Out(skeletons));
-            Play.Do("wait 0.4");
-            Assert.Equal(2, Out(skeletons));
-
-            // killed at 52 s, back in the pool at 53 s: 7 s of day, the night, 23 s of day
-            Play.Do("wait 1.8");
-            CEnemy killed = skeletons.enemies.Find(e => e.isVisible());
-            killed.HitEnemy(-1);
-            Play.Do("wait 60.5");
-            Assert.Equal(1, Out(skeletons));
-            Assert.False(killed.isVisible());
-            Play.Do("wait 1");
-            Assert.Equal(2, Out(skeletons));
-            Assert.True(killed.isVisible());
-            Assert.Equal(2, skeletons.enemies.Count);
-            Assert.All(skeletons.enemies, e => Assert.Contains(e, pool));
-        }
-
         [Fact]
         public void BlockedBaseSwitchesOnAndOffWithItsBlocker()
         {

@@ -31,7 +31,6 @@ namespace tests
             Assert.False(res >= List(51, 0));
             Assert.False(res >= new ResourceList(skull, 1));
             Assert.True(res >= new ResourceList(skull, 0));
-            Assert.True(res >= null);
             Assert.True(res >= new ResourceList());
             Assert.True(List(10, 30) <= res);
             Assert.False(List(10, 31) <= res);

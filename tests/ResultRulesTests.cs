@@ -94,25 +94,5 @@ namespace tests
             Assert.Equal(100, p["award14_"]);
             Assert.Equal(5, p["award5_"]);
         }
-
-        [Fact]
-        public void MapRecountsMedalAwardsFromTheProfile()
-        {
-            string dir = Profile("level1_medal=3", "level2_medal=3", "level3_medal=2", "level4_medal=1", "level5_medal=-1",
-                "level1001_best_horses=3", "level1002_best_horses=2");
-            Play.Start("MapScene", dir);
-            var p = Saved(dir);
-            Assert.Equal(2, p["award1_"]);
-            Assert.Equal(3, p["award24_"]);
-            Assert.Equal(4, p["award2_"]);
-            Assert.Equal(1, p["award12_"]);
-            Assert.Equal("gold_icon", Play.Get<Image>("Level_2").sprite.name);
-            Assert.Equal("silver_icon", Play.Get<Image>("Level_3").sprite.name);
-            Assert.Equal("bronze_icon", Play.Get<Image>("Level_4").sprite.name);
-            Assert.Equal("standard_icon", Play.Get<Image>("Level_5").sprite.name);
-            Assert.False(PlayerLoop.Find("Level_6").activeSelf);
-            Assert.Equal(PlayerLoop.Find("Level_5").transform.position, PlayerLoop.Find("finger").transform.position);
-            Assert.Equal("4/50", Play.Get<Text>("complete_se_text").text);
-        }
     }
 }

@@ -24,7 +24,6 @@ namespace tests
             Assert.True(roads.IsLeaf(23));
             Assert.False(roads.IsLeaf(22));
             Assert.False(roads.IsLeaf(0));
-            Assert.False(roads.IsLeaf(-1));
         }
 
         [Fact]

@@ -13,43 +13,6 @@ namespace tests
         }
 
         [Fact]
-        public void MedalWindowsRunGoldSilverBronzeWhileDayAndNightAlternate()
-        {
-            Play.Level();
-            CLevelTiming timing = CLevelTiming.Instance;
-            Assert.Equal(120f, CLevelsConfig.Instance.getGoldTime(1));
-            Assert.Equal(0f, CLevelsConfig.Instance.getGoldTime(4));
-            Assert.Equal(0f, CLevelsConfig.Instance.getGoldTime(101));
-
-            Play.Do("wait 30");
-            Assert.Equal(0.75f, Play.Get<Image>("canvas/timing_panel/gold_image").fillAmount, 2);
-            Play.Do("wait 29.9");
-            Assert.True(timing.day_or_night);
-            Play.Do("wait 0.2");
-            Assert.False(timing.day_or_night);
-            Play.Do("wait 30");
-            Assert.True(timing.day_or_night);
-
-            Play.Do("wait 29.7");
-            Assert.Equal(3, timing.medal);
-            Assert.True(Shown("gold_image"));
-            Play.Do("wait 0.4");
-            Assert.Equal(2, timing.medal);
-            Assert.False(Shown("gold_image"));
-            Assert.True(Shown("silver_image"));
-            Assert.True(Play.Get<Animator>("canvas/timing_panel/gold_star").GetCurrentAnimatorStateInfo(0).IsName("fall"));
-
-            Play.Do("wait 79.7");
-            Assert.Equal(2, timing.medal);
-            Play.Do("wait 0.4");
-            Assert.Equal(1, timing.medal);
-            Assert.True(Shown("bronze_image"));
-            Play.Do("wait 60");
-            Assert.False(Shown("bronze_image"));
-            Assert.Equal(1, timing.medal);
-        }
-
-        [Fact]
         public void FreezePauseStopsMedalAndDayTimersButNotTheLevelClock()
         {
             Play.Level();

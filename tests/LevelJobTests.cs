@@ -143,6 +143,10 @@ namespace tests
             Play.Do("click chest", "wait 8");
             Assert.Equal(60, Res("gold"));
             Assert.Equal("2", Play.Get<Text>("canvas/inventory_panel/item_text0").text);
+            // the lake thawed while the hero opened the chest: on his way back he is blasted home,
+            // seconds before a walk over the lake would have brought him there
+            Assert.Equal("water", StageOf("lake"));
+            Assert.Equal(CWaypoins.Instance.getPoint(0).position, PlayerLoop.Find("hero").transform.position);
         }
     }
 }

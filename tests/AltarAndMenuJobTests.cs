@@ -11,7 +11,8 @@ namespace tests
 {
     /// <summary>
     /// Jobs 12-33: the altars, bubbles, dialog, tutorial, timing, level end, menus,
-    /// cheats, the map and the cursors, each played with the example's typed commands.
+    /// cheats, the map and the cursors, each played with the example's typed commands (job 17's
+    /// kill altar ends the black knight in LevelJobTests).
     /// </summary>
     public class AltarAndMenuJobTests
     {
@@ -109,19 +110,6 @@ namespace tests
             Play.Do("click ice_block(Clone)", "wait 10");
             Assert.Null(captive.GetComponent<WorkerIceBlock>());
             Assert.Equal(70 - 5 + 3, Res("mana"));
-        }
-
-        [Fact]
-        public void Job17KillAltarKillsAnAltarOnlyEnemy()
-        {
-            Play.Level();
-            // the skeletons (out at 20 s) get what the black knight's last stage sets
-            foreach (GameObject skeleton in All("Skeleton(Clone)"))
-                skeleton.GetComponent<CEnemy>().immune_type = IMMUNE_TYPE.ONLY_ALTAR_SPELL;
-            Play.Do("wait 19");
-            Altar("kill", 6);
-            Assert.Equal(1, Res("skull"));
-            Assert.Empty(CEnemyController.Instance.getAllEnemies());
         }
 
         [Fact]

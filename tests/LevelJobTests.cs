@@ -84,13 +84,19 @@ namespace tests
             Assert.Equal(1, Res("boss_trophy"));
         }
 
+        /// <summary>
+        /// Jobs 7 and 17: the black knight's last stage is left to the kill altar's spell.
+        /// </summary>
         [Fact]
-        public void BlackKnightWrecksATreeAndFallsToMercenariesPaidDuelsAndTheKillAltar()
+        public void BlackKnightWrecksATreeAndFallsToMercenariesPaidDuelsAndOnlyThenToTheKillAltar()
         {
             Play.Level();
             Play.Do("button mercenary_button", "wait 1.2", "button mercenary_button", "wait 133",
                 "click black_knight(Clone)", "wait 7", "key Alpha5", "click black_knight(Clone)", "wait 9",
-                "click black_knight(Clone)", "wait 9", "click kill_altar", "wait 6");
+                "click black_knight(Clone)", "wait 9");
+            CEnemy knight = Play.Get<CEnemy>("black_knight(Clone)");
+            Assert.True(knight.isAlive() && knight.isUntouchable());
+            Play.Do("click kill_altar", "wait 6");
             Assert.Equal(48, Res("item_sword"));
             Assert.Equal(1, Res("knight_trophy"));
             Assert.Equal("inactive", StageOf("tree_1"));

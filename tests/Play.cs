@@ -17,6 +17,7 @@ namespace tests
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", profile_dir ?? Directory.CreateTempSubdirectory().FullName);
             PlayerLoop.Reset();
+            // the stand-in catches a script's exception and logs "Exception in ...": that fails the test
             PlayerLoop.Log = line => Assert.False(line.StartsWith("Exception"), line);
             UnityEngine.Random.InitState(1);
             Scenes.Register();

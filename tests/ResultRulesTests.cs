@@ -114,5 +114,15 @@ namespace tests
             Assert.Equal(PlayerLoop.Find("Level_5").transform.position, PlayerLoop.Find("finger").transform.position);
             Assert.Equal("4/50", Play.Get<Text>("complete_se_text").text);
         }
+
+        [Fact]
+        public void ReloadKeepsTheLevelNumberAsTheSecondControllerGoesInItsAwake()
+        {
+            Play.Start("MapScene");
+            GameController.Current_level_number = 53;
+            UnityEngine.SceneManagement.SceneManager.LoadScene("MapScene");
+            Play.Do("wait 0.1");
+            Assert.Equal(53, GameController.Current_level_number);
+        }
     }
 }

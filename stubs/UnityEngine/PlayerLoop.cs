@@ -36,7 +36,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Loads now: destroys what DontDestroyOnLoad does not keep, runs the builder, then Awake
-        /// and OnEnable of what it built, in creation order.
+        /// and OnEnable of what it built, in creation order; what destroyed itself there gets no Start.
         /// </summary>
         public static void LoadScene(string name)
         {
@@ -56,6 +56,7 @@ namespace UnityEngine
             Component[] woken = pending_wake.ToArray();
             pending_wake.Clear();
             foreach (Component c in woken) Wake(c);
+            DestroyDue();
         }
 
         /// <summary>

@@ -76,6 +76,17 @@ namespace tests
         }
 
         [Fact]
+        public void HoveredBossBubbleGoesWhenTheBossDies()
+        {
+            Play.Level();
+            Play.Do("button mercenary_button", "wait 1.2", "button mercenary_button", "wait 110", "hover green_boss(Clone)", "wait 0.1");
+            Transform bubble = PlayerLoop.Find("canvas/bubble").transform;
+            Assert.Equal(-25, bubble.position.z);
+            Play.Do("click green_boss(Clone)", "click green_boss(Clone)", "wait 5");
+            Assert.Equal(100, bubble.position.z);
+        }
+
+        [Fact]
         public void BossFightStopsWhenThePaymentFails()
         {
             Play.Level();

@@ -41,9 +41,9 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             pending_scene = null;
+            hovered.Clear();
             foreach (GameObject g in roots.ToArray())
                 if (!g.keep_on_load) DestroyNow(g);
-            hovered.Clear();
             active_scene = name;
             if (!builders.TryGetValue(name, out Action build))
             {
@@ -73,11 +73,13 @@ namespace UnityEngine
             next_mouse.Clear();
             foreach (var m in mouse)
             {
-                if (m.Value == "OnMouseEnter") hovered.Add(m.Key);
+                if (m.Value == "OnMouseEnter" && m.Key.activeInHierarchy && Clickable(m.Key)) hovered.Add(m.Key);
                 if (m.Value == "OnMouseExit" && !hovered.Remove(m.Key)) continue;
                 SendMouse(m.Key, m.Value);
             }
-            foreach (GameObject g in hovered.ToArray()) SendMouse(g, "OnMouseOver");
+            foreach (GameObject g in hovered.ToArray())
+                if (g.activeInHierarchy && Clickable(g)) SendMouse(g, "OnMouseOver");
+                else Exit(g);
 
             Component[] now = live.ToArray();
             foreach (Component c in now)
@@ -273,13 +275,14 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 List<GameObject> all = go.transform.Hierarchy();
+                foreach (GameObject h in hovered.ToArray())
+                    if (all.Contains(h)) Exit(h);
                 if (go.activeInHierarchy) DeactivateTree(go);
                 foreach (GameObject g in all)
                     foreach (Component c in g.components.ToArray())
                         if (c.awoken) Send(c, "OnDestroy");
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 else roots.Remove(go);
-                hovered.RemoveAll(h => all.Contains(h));
                 foreach (GameObject g in all)
                 {
                     g.destroyed = true;
@@ -319,6 +322,14 @@ namespace UnityEngine
             if (g.IsDead() || !g.activeInHierarchy || !Clickable(g)) return;
             foreach (Component c in g.components.ToArray())
                 if (c is MonoBehaviour) Send(c, message);
+        }
+
+        /// <summary>OnMouseExit for a hovered object that no longer takes the mouse: its colliders off, hidden or destroyed.</summary>
+        static void Exit(GameObject g)
+        {
+            hovered.Remove(g);
+            foreach (Component c in g.components.ToArray())
+                if (c is MonoBehaviour) Send(c, "OnMouseExit");
         }
 
         /// <summary>An object with colliders takes the mouse only through an enabled one.</summary>

@@ -157,7 +157,7 @@ namespace example
                     return "pointer left " + path;
                 default:
                     Button button = go.GetComponent<Button>();
-                    if (button == null || !button.IsInteractable())
+                    if (button == null)
                         return path + " is not a button";
                     PlayerLoop.MouseUp();
                     foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())

@@ -7,7 +7,7 @@ namespace UnityEngine
     /// <summary>
     /// Runs the states of its controller's layers: each frame (in LateUpdate, after the scripts'
     /// Update and coroutines, as the engine animates between them) the state time advances by the
-    /// scaled delta time times speed, and per layer one transition may be taken: any-state ones
+    /// scaled delta time, and per layer one transition may be taken: any-state ones
     /// first, then those of the current state, in the order they were added. A trigger transition
     /// needs its trigger set and consumes it; an exit-time one fires once the state has played
     /// its length. Without a controller Play sets the state and triggers change nothing.
@@ -15,7 +15,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         RuntimeAnimatorController controller;
-        public float speed { get; set; } = 1f;
 
         // runtime state: a copy starts afresh, as in the engine
         [NonSerialized] List<Run> runs = new List<Run>();
@@ -122,7 +121,7 @@ namespace UnityEngine
         /// <summary>The per-frame step; PlayerLoop calls it for an enabled animator on an active object.</summary>
         void LateUpdate()
         {
-            float dt = Time.deltaTime * speed;
+            float dt = Time.deltaTime;
             int count = controller != null ? controller.layers.Count : runs.Count;
             for (int i = 0; i < count; i++)
             {

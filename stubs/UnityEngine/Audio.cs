@@ -8,14 +8,11 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         bool paused;
 
         public void Play() { isPlaying = clip != null; paused = false; }
         public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
         public void UnPause() { if (paused) { isPlaying = true; paused = false; } }
-
-        void OnEnable() { if (playOnAwake) Play(); }
     }
 }

@@ -13,13 +13,12 @@ namespace UnityEngine
 
         public Transform transform { get { return own_transform; } }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             own_transform = new Transform();
             Attach(own_transform);
             PlayerLoop.roots.Add(this);
-            foreach (Type t in components) AddComponent(t);
         }
 
         void Attach(Component c)

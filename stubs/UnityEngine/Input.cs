@@ -7,13 +7,11 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> keys_up = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> keys_down = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetKeyUp(KeyCode key) { return keys_up.Contains(key); }
         public static bool GetMouseButtonUp(int button) { return keys_up.Contains(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return keys_down.Contains(KeyCode.Mouse0 + button); }
     }
 
     public enum KeyCode

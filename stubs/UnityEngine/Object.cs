@@ -53,13 +53,11 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        /// <summary>Destroys the object at the end of the first frame where t scaled seconds have passed.</summary>
-        public static void Destroy(Object obj, float t)
+        /// <summary>Destroys the object at the end of the frame.</summary>
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
-            PlayerLoop.ScheduleDestroy(obj, t);
+            PlayerLoop.ScheduleDestroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)

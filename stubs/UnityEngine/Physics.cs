@@ -2,13 +2,12 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// A box: center (an offset from transform.position) and size, scaled by localScale; an
+    /// A box: size around transform.position, scaled by localScale; an
     /// empty box at the origin while off, as in the engine.
     /// </summary>
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
         public Bounds bounds
@@ -17,7 +16,7 @@ namespace UnityEngine
             {
                 if (!enabled || !gameObject.activeInHierarchy) return new Bounds();
                 Vector3 s = transform.localScale;
-                return new Bounds(transform.position + center, new Vector3(size.x * Mathf.Abs(s.x), size.y * Mathf.Abs(s.y), size.z * Mathf.Abs(s.z)));
+                return new Bounds(transform.position, new Vector3(size.x * Mathf.Abs(s.x), size.y * Mathf.Abs(s.y), size.z * Mathf.Abs(s.z)));
             }
         }
     }
@@ -26,12 +25,10 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
-
         /// <summary>Whether the point lies in the shape; false when the collider is off.</summary>
         public bool OverlapPoint(Vector2 point) { return isActiveAndEnabled && Inside(point); }
 
-        internal Vector2 Center { get { return (Vector2)transform.position + offset; } }
+        internal Vector2 Center { get { return transform.position; } }
         internal virtual bool Inside(Vector2 p) { return false; }
     }
 

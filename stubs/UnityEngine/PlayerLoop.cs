@@ -20,7 +20,7 @@ namespace UnityEngine
         // components that had Awake, in that order: the per-frame messages go through them
         static readonly List<Component> live = new List<Component>();
         static readonly List<Component> pending_wake = new List<Component>();
-        static readonly List<KeyValuePair<Object, double>> pending_destroy = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> pending_destroy = new List<Object>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly List<KeyCode> next_keys_up = new List<KeyCode>();
@@ -252,19 +252,15 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
-        {
-            pending_destroy.Add(new KeyValuePair<Object, double>(obj, Time.time_d + t));
-        }
+        internal static void ScheduleDestroy(Object obj) { pending_destroy.Add(obj); }
 
         static void DestroyDue()
         {
-            for (int i = 0; i < pending_destroy.Count; i++)
+            while (pending_destroy.Count > 0)
             {
-                var d = pending_destroy[i];
-                if (d.Value > Time.time_d + 1e-6) continue;
-                pending_destroy.RemoveAt(i--);
-                DestroyNow(d.Key);
+                Object obj = pending_destroy[0];
+                pending_destroy.RemoveAt(0);
+                DestroyNow(obj);
             }
         }
 

@@ -16,7 +16,7 @@ namespace UnityEngine
         Vector3 local_position;
         Vector3 local_scale = new Vector3(1, 1, 1);
 
-        public Transform parent { get { return parent_t; } set { SetParent(value, true); } }
+        public Transform parent { get { return parent_t; } }
 
         public Transform root
         {

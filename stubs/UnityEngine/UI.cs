@@ -27,14 +27,9 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
     }
 
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable { get; set; } = true;
+    public class Selectable : UIBehaviour { }
 
-        public virtual bool IsInteractable() { return interactable; }
-    }
-
-    /// <summary>A click on an active, interactable button calls onClick.</summary>
+    /// <summary>A click on an active button calls onClick.</summary>
     public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
@@ -44,29 +39,15 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable()) onClick.Invoke();
+            if (IsActive()) onClick.Invoke();
         }
     }
 
-    /// <summary>value stays within 0..1; a change calls onValueChanged.</summary>
+    /// <summary>value stays within 0..1.</summary>
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float> { }
-
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         float current;
 
-        public float value
-        {
-            get { return current; }
-            set
-            {
-                float v = Mathf.Clamp01(value);
-                if (v == current) return;
-                current = v;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value { get { return current; } set { current = Mathf.Clamp01(value); } }
     }
 }

@@ -18,7 +18,7 @@ namespace example
 
         /// <summary>
         /// Workers, the hero and mercenaries (CWorker): layer 0 the task, free in GoBack and InHome;
-        /// layer 1 the working animation that the scripts Play by name.
+        /// layer 1 the working animation that the scripts Play by name, the hire dance ending into idle.
         /// </summary>
         public static readonly RuntimeAnimatorController Worker = Controller("worker",
             new[] { "InHome", "GoBack", "RunTo", "Work", "GoBackWithBag", "PanickGoHome", "PauseWait", "GoToFight", "Fight", "Win" },
@@ -40,7 +40,7 @@ namespace example
 
         /// <summary>
         /// Layer 0 from states and (trigger, state) pairs, all from any state; an optional layer 1
-        /// whose first state the reset trigger goes back to.
+        /// whose first state the reset trigger goes back to and whose "dance" ends into "idle" after its length.
         /// </summary>
         static RuntimeAnimatorController Controller(string name, string[] states, string[] moves, string[] layer1, string reset)
         {
@@ -57,6 +57,7 @@ namespace example
                 foreach (string s in layer1)
                     work.State(s);
                 work.Transition(null, reset, layer1[0]);
+                work.Transition("dance", null, "idle");
                 names.UnionWith(layer1);
             }
             return c;

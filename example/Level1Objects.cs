@@ -285,6 +285,15 @@ namespace example
             c.GetComponent<CUniversalObject>().config.stages[1].on_stage_start.AddListener(() => effect(c));
         }
 
+        /// <summary>
+        /// The altar's "!" as the spell's mark (its script switches it): it watches neither resources nor roads.
+        /// </summary>
+        static T SpellMark<T>(T c) where T : Component
+        {
+            c.GetComponent<Exclamation>().resource_monitoring = false;
+            return c;
+        }
+
         static void Altars()
         {
             Toggle(Altar<FreezeEnemy>("freeze", 2, f => f.iceblock_prefab = ice_block), (f, b) =>
@@ -295,10 +304,10 @@ namespace example
             Toggle(Altar<FrozenLake>("lake", 3), (l, b) => l.enableAltar(b));
             Once(Altar<GrowUpGold>("gold", 4), g => g.grow());
             Once(Altar<GrowUpTree>("tree", 5), g => g.grow());
-            Once(Altar<HarvestOfLife>("harvest", 6, h => h.iceblock_prefab = ice_block), h => h.enableAltar());
+            Once(SpellMark(Altar<HarvestOfLife>("harvest", 6, h => h.iceblock_prefab = ice_block)), h => h.enableAltar());
             Once(Altar<KillAllEnemies>("kill", 7), k => k.enableAltar());
-            Once(Altar<MagicFougas>("fougas", 8), m => m.enableAltar());
-            Toggle(Altar<MagicSilence>("silence", 9), (m, b) => m.enableAltar(b));
+            Once(SpellMark(Altar<MagicFougas>("fougas", 8)), m => m.enableAltar());
+            Toggle(SpellMark(Altar<MagicSilence>("silence", 9)), (m, b) => m.enableAltar(b));
             Toggle(Altar<SpeedGrowField>("field", 10, f => f.delta_time = 2), (f, b) => f.enableAltar(b));
             Toggle(Altar<SpeedUpController>("speed", 11), (s, b) => s.enableAltar(b));
             Toggle(Altar<SuperMercenary>("mercenary", 12, s => s.warrior_prefab = mercenary_prefab), (s, b) => s.enableAltar(b));

@@ -100,7 +100,7 @@ namespace example
             enemies.Add<CEnemyController>(c => c.enemies_base.AddRange(new[]
             {
                 Base("west_path", skeleton, true, 2, 30, 20),
-                Base("east_path", witch, false, 2, 15, 3, lake),
+                Base("east_path", witch, false, 2, 8, 3, lake),
                 Base("village_path", boss, true, 1, 0, 80, null, 1),
                 Base("village_path", knight, true, 1, 0, 100, null, 1)
             }));

@@ -119,7 +119,7 @@ namespace UnityEngine
             MouseUp();
         }
 
-        /// <summary>OnMouseEnter next frame, then OnMouseOver each frame until PointerExit.</summary>
+        /// <summary>OnMouseEnter next frame, then OnMouseOver each frame until PointerExit or until it no longer takes the mouse.</summary>
         public static void PointerEnter(GameObject target) { next_mouse.Add(new KeyValuePair<GameObject, string>(target, "OnMouseEnter")); }
 
         public static void PointerExit(GameObject target) { next_mouse.Add(new KeyValuePair<GameObject, string>(target, "OnMouseExit")); }

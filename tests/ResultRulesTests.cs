@@ -102,5 +102,15 @@ namespace tests
             Play.Start("MapScene", Profile("level5_medal=3", "level51_medal=-1"));
             Assert.Equal("0/5", Play.Get<Text>("complete_ce_text").text);
         }
+
+        [Fact]
+        public void ReloadKeepsTheLevelNumberAsTheSecondControllerGoesInItsAwake()
+        {
+            Play.Start("MapScene");
+            GameController.Current_level_number = 53;
+            UnityEngine.SceneManagement.SceneManager.LoadScene("MapScene");
+            Play.Do("wait 0.1");
+            Assert.Equal(53, GameController.Current_level_number);
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace UnityEngine
         // components that had Awake, in that order: the per-frame messages go through them
         static readonly List<Component> live = new List<Component>();
         static readonly List<Component> pending_wake = new List<Component>();
-        static readonly List<KeyValuePair<Object, double>> pending_destroy = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> pending_destroy = new List<Object>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly List<KeyCode> next_keys_up = new List<KeyCode>();
@@ -36,14 +36,14 @@ namespace UnityEngine
 
         /// <summary>
         /// Loads now: destroys what DontDestroyOnLoad does not keep, runs the builder, then Awake
-        /// and OnEnable of what it built, in creation order.
+        /// and OnEnable of what it built, in creation order; what destroyed itself there gets no Start.
         /// </summary>
         public static void LoadScene(string name)
         {
             pending_scene = null;
+            hovered.Clear();
             foreach (GameObject g in roots.ToArray())
                 if (!g.keep_on_load) DestroyNow(g);
-            hovered.Clear();
             active_scene = name;
             if (!builders.TryGetValue(name, out Action build))
             {
@@ -56,6 +56,7 @@ namespace UnityEngine
             Component[] woken = pending_wake.ToArray();
             pending_wake.Clear();
             foreach (Component c in woken) Wake(c);
+            DestroyDue();
         }
 
         /// <summary>
@@ -72,11 +73,13 @@ namespace UnityEngine
             next_mouse.Clear();
             foreach (var m in mouse)
             {
-                if (m.Value == "OnMouseEnter") hovered.Add(m.Key);
+                if (m.Value == "OnMouseEnter" && m.Key.activeInHierarchy && Clickable(m.Key)) hovered.Add(m.Key);
                 if (m.Value == "OnMouseExit" && !hovered.Remove(m.Key)) continue;
                 SendMouse(m.Key, m.Value);
             }
-            foreach (GameObject g in hovered.ToArray()) SendMouse(g, "OnMouseOver");
+            foreach (GameObject g in hovered.ToArray())
+                if (g.activeInHierarchy && Clickable(g)) SendMouse(g, "OnMouseOver");
+                else Exit(g);
 
             Component[] now = live.ToArray();
             foreach (Component c in now)
@@ -116,7 +119,7 @@ namespace UnityEngine
             MouseUp();
         }
 
-        /// <summary>OnMouseEnter next frame, then OnMouseOver each frame until PointerExit.</summary>
+        /// <summary>OnMouseEnter next frame, then OnMouseOver each frame until PointerExit or until it no longer takes the mouse.</summary>
         public static void PointerEnter(GameObject target) { next_mouse.Add(new KeyValuePair<GameObject, string>(target, "OnMouseEnter")); }
 
         public static void PointerExit(GameObject target) { next_mouse.Add(new KeyValuePair<GameObject, string>(target, "OnMouseExit")); }
@@ -249,19 +252,15 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void ScheduleDestroy(Object obj, float t)
-        {
-            pending_destroy.Add(new KeyValuePair<Object, double>(obj, Time.time_d + t));
-        }
+        internal static void ScheduleDestroy(Object obj) { pending_destroy.Add(obj); }
 
         static void DestroyDue()
         {
-            for (int i = 0; i < pending_destroy.Count; i++)
+            while (pending_destroy.Count > 0)
             {
-                var d = pending_destroy[i];
-                if (d.Value > Time.time_d + 1e-6) continue;
-                pending_destroy.RemoveAt(i--);
-                DestroyNow(d.Key);
+                Object obj = pending_destroy[0];
+                pending_destroy.RemoveAt(0);
+                DestroyNow(obj);
             }
         }
 
@@ -272,13 +271,14 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 List<GameObject> all = go.transform.Hierarchy();
+                foreach (GameObject h in hovered.ToArray())
+                    if (all.Contains(h)) Exit(h);
                 if (go.activeInHierarchy) DeactivateTree(go);
                 foreach (GameObject g in all)
                     foreach (Component c in g.components.ToArray())
                         if (c.awoken) Send(c, "OnDestroy");
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
                 else roots.Remove(go);
-                hovered.RemoveAll(h => all.Contains(h));
                 foreach (GameObject g in all)
                 {
                     g.destroyed = true;
@@ -318,6 +318,14 @@ namespace UnityEngine
             if (g.IsDead() || !g.activeInHierarchy || !Clickable(g)) return;
             foreach (Component c in g.components.ToArray())
                 if (c is MonoBehaviour) Send(c, message);
+        }
+
+        /// <summary>OnMouseExit for a hovered object that no longer takes the mouse: its colliders off, hidden or destroyed.</summary>
+        static void Exit(GameObject g)
+        {
+            hovered.Remove(g);
+            foreach (Component c in g.components.ToArray())
+                if (c is MonoBehaviour) Send(c, "OnMouseExit");
         }
 
         /// <summary>An object with colliders takes the mouse only through an enabled one.</summary>

@@ -25,6 +25,8 @@ namespace game
         public bool inc_work_speed;
 
         private List<CWorker> workers = new List<CWorker>();
+        // What speedUp has added to every unit's run speed so far.
+        private float speed_boost;
 
         void Awake()
         {
@@ -56,6 +58,8 @@ namespace game
         public void AddWorker(CWorker worker)
         {
             workers.Add(worker);
+            worker.speed += speed_boost;
+            worker.setSpeed(worker.speed);
             worker.isInactive = false;
             worker.FreeMe();
         }
@@ -143,10 +147,12 @@ namespace game
         }
 
         /// <summary>
-        /// Adds value to every unit's run speed (a negative value takes it away).
+        /// Adds value to every unit's run speed (a negative value takes it away); a unit that
+        /// joins later gets what was added.
         /// </summary>
         public void speedUp(float value)
         {
+            speed_boost += value;
             foreach (CWorker w in workers)
             {
                 w.speed += value;

@@ -22,12 +22,12 @@ namespace game
 
         /// <summary>
         /// Pays one step of step x warriors x factor x static_factor (no more than is left) and
-        /// returns the progress 0..1, or -1 when the step can't be paid.
+        /// returns the progress 0..1, or -1 when the step can't be paid or nothing is left to pay.
         /// </summary>
         public float getNextStep(int warriors, int factor)
         {
             int count = Mathf.Min(step * warriors * factor * static_factor, need_count - paid);
-            if (!CLevelController.Instance.EnoughAndConsiderPrice(new ResourceList(Resource, count)))
+            if (count == 0 || !CLevelController.Instance.EnoughAndConsiderPrice(new ResourceList(Resource, count)))
                 return -1f;
             paid += count;
             return getRatio();

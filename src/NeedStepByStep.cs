@@ -33,6 +33,14 @@ namespace game
             return getRatio();
         }
 
+        /// <summary>
+        /// Forgets what was paid: the need is to be paid anew.
+        /// </summary>
+        public void resetNeed()
+        {
+            paid = 0;
+        }
+
         public float getRatio()
         {
             return (float)paid / need_count;

@@ -11,11 +11,13 @@ namespace game
         public int Upgrade = -1;
 
         /// <summary>
-        /// Takes the building back to its first stage, the unbuilt one.
+        /// Takes the building back to its first stage, the unbuilt one, whose step-by-step need
+        /// starts over.
         /// </summary>
         public void breakBuilding()
         {
             Upgrade = -1;
+            if (GetComponent<NeedStepByStep>()) GetComponent<NeedStepByStep>().resetNeed();
             CUniversalObject obj = GetComponent<CUniversalObject>();
             obj.NextStage = 0;
             obj.GoToNextStage();

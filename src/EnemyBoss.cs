@@ -94,8 +94,8 @@ namespace game
         }
 
         /// <summary>
-        /// One fighter leaves (null: all). When none is left the boss walks on; a wrecking that the
-        /// fight cancelled is given up.
+        /// One fighter leaves (null: all). When none is left a wrecking that the fight cancelled is
+        /// given up, and the boss walks on unless it died.
         /// </summary>
         public override void stopFight(CWorker warrior = null)
         {
@@ -103,9 +103,9 @@ namespace game
             else warriors.Clear();
             if (warriors.Count > 0) return;
             base.stopFight(warrior);
+            if (breaking != null) StopCoroutine(breaking);
             if (static_pause_enable && isAlive())
             {
-                if (breaking != null) StopCoroutine(breaking);
                 static_pause_enable = false;
                 static_target = null;
                 Arrived();

@@ -57,6 +57,10 @@ namespace game
                     problemIsSolved();
                 return;
             }
+            // The waypoint walked to may become blocked on the way: the road ahead is looked at
+            // every frame.
+            if (isMoving)
+                checkRoadAhead();
             if (!isMoving)
                 return;
 
@@ -78,10 +82,6 @@ namespace game
             {
                 road = null;
                 Arrived();
-            }
-            else
-            {
-                checkRoadAhead();
             }
         }
 

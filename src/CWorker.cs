@@ -55,14 +55,14 @@ public class CWorker : CPeople
     private bool shit_test = true;
 
 	/// <summary>
-	/// Free only when not inactive, without a target, not scared, and the base layer is in GoBack
-	/// or InHome; the relax and hide-indoors timers both wait on this.
+	/// Free only when not inactive, without a target or a bag to bring home, not scared, and the
+	/// base layer is in GoBack or InHome; the relax and hide-indoors timers both wait on this.
 	/// </summary>
 	public bool isFreeState() 
 	{
 		AnimatorStateInfo current_state = StateMashine.GetCurrentAnimatorStateInfo(0);
 		//	Если даже не стоит режим отсутствия, проверяем далее
-		return !isInactive && target == null && !isScary && (current_state.shortNameHash == stateGoBack || current_state.shortNameHash == stateInHome);
+		return !isInactive && target == null && bag == null && !isScary && (current_state.shortNameHash == stateGoBack || current_state.shortNameHash == stateInHome);
 	}
     protected bool isScary = false;
     public bool soft_contusion = false;

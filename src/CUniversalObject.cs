@@ -110,6 +110,10 @@ namespace game
 
             if (is_working_now)
             {
+                // The images start stepping on the frame the work clock first counts.
+                if (current_work_time == 0)
+                    foreach (CImageHolder holder in GetComponentsInChildren<CImageHolder>())
+                        holder.uniObjectUpdate();
                 current_work_time += Time.deltaTime * workSpeed();
                 if (current_work_time >= stage.WorkTime)
                     finishWorking(getFirstWorker());
@@ -277,8 +281,6 @@ namespace game
         {
             is_working_now = true;
             current_work_time = 0;
-            foreach (CImageHolder holder in GetComponentsInChildren<CImageHolder>())
-                holder.uniObjectUpdate();
         }
 
         /// <summary>

@@ -95,5 +95,20 @@ namespace tests
             foreach (CWorker w in CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_MERCENARY))
                 Assert.False(w.transform.Find("image").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Fight"));
         }
+    
+
+        [Fact]
+        public void BlackKnightKilledWhileWindingUpWrecksNothing()
+        {
+            Play.Level();
+            Play.Do("wait 140.5");
+            EnemyBlackKnight knight = Play.Get<EnemyBlackKnight>("black_knight(Clone)");
+            Assert.Equal(new Vector3(2, -1), knight.transform.position);
+            for (int stage = 1; stage <= 3; stage++)
+                knight.HitEnemy(-1);
+            Play.Do("wait 3");
+            Assert.Equal("active", Play.Get<CUniversalObject>("tree_1").config.getCurrentStage().StageName);
+            Assert.False(knight.isMoving);
+        }
     }
 }

@@ -87,5 +87,30 @@ namespace tests
             Assert.Equal(0.9f, Play.Get<CEnemy>("Skeleton(Clone)").speed, 3);
             Assert.Equal(0.6f, Play.Get<CEnemy>("green_boss(Clone)").speed, 3);
         }
+    
+
+        [Fact]
+        public void ClickOnAFullyPaidTowerOrdersNothing()
+        {
+            Play.Level();
+            Play.Do("click tower", "click tower", "click tower", "wait 1", "click tower", "wait 12");
+            Assert.Equal(0, Play.Get<CUniversalObject>("tower").getVMarkerState());
+        }
+
+        [Fact]
+        public void BrokenTowerCostsItsPriceAgain()
+        {
+            Play.Level();
+            Play.Do("click tower", "click tower", "click tower", "wait 12", "click fougas_altar", "wait 10", "key Alpha3", "click tower", "wait 0.1");
+            Assert.Equal(40, CLevelController.Instance.resource.getValue("gold"));
+        }
+
+        [Fact]
+        public void WorkerBringsItsBagHomeBeforeItsNextOrder()
+        {
+            Play.Level();
+            Play.Do("click gold_mine", "click gold_mine", "click gold_mine", "wait 40");
+            Assert.Equal(60, CLevelController.Instance.resource.getValue("gold"));
+        }
     }
 }

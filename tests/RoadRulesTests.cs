@@ -70,5 +70,32 @@ namespace tests
             Play.Do("wait 1");
             Assert.Equal(5, press.Need.Resources.getValue("mana"));
         }
+    
+
+        [Fact]
+        public void UnitHiredDuringTheSpeedSpellGetsAndLosesItsBoost()
+        {
+            Play.Level();
+            Play.Do("click speed_altar", "wait 6", "button worker_button", "wait 4.5");
+            var workers = CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_WORKER);
+            Assert.Equal(4, workers.Count);
+            Assert.All(workers, w => Assert.Equal(6f, w.speed));
+            Play.Do("wait 10");
+            Assert.All(workers, w => Assert.Equal(2f, w.speed));
+        }
+
+        [Fact]
+        public void WalkerTurnsBackWhenTheWaypointAheadBecomesBlocked()
+        {
+            Play.Level();
+            CUniversalObject lake = Play.Get<CUniversalObject>("lake");
+            lake.GoToNextStage();
+            Play.Do("wait 63.5");
+            CEnemy witch = CEnemyController.Instance.enemies_base[1].enemies.Find(e => e.isVisible());
+            Assert.InRange(witch.transform.position.x, 7.1f, 7.9f);
+            lake.GoToNextStage();
+            Play.Do("wait 1");
+            Assert.InRange(witch.transform.position.x, 7.1f, 8f);
+        }
     }
 }

@@ -90,5 +90,22 @@ namespace tests
             Assert.Equal(3, CLevelTiming.Instance.medal);
             Assert.True(Shown("gold_image"));
         }
+    
+
+        [Fact]
+        public void FieldImagesStepOneByOneWithItsWork()
+        {
+            Play.Level();
+            SpriteRenderer image = Play.Get<SpriteRenderer>("food_field/main_image");
+            string seen = "";
+            Play.Do("click food_field");
+            for (int i = 0; i < 50; i++)
+            {
+                Play.Do("wait 0.1");
+                if (!seen.EndsWith(image.sprite.name + " "))
+                    seen += image.sprite.name + " ";
+            }
+            Assert.Equal("food_field field_0 field_1 field_2 ", seen);
+        }
     }
 }

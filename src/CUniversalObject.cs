@@ -147,6 +147,13 @@ namespace game
                 return;
             if (stage.mode == Stage.Mode.CLICK && is_working_now)
                 return;
+            // Each order waiting here goes to a stage further on: none is taken once that would
+            // be a stage that takes no work.
+            Stage ahead = stage;
+            for (int i = orders + coming.Count + working.Count; i > 0 && ahead.mode != Stage.Mode.NONE; i--)
+                ahead = config.stages[ahead.next_stage];
+            if (ahead.mode == Stage.Mode.NONE)
+                return;
             if (stage.step_by_step)
             {
                 if (GetComponent<NeedStepByStep>().getNextStep(1, 1) < 1f)

@@ -78,7 +78,6 @@ namespace tests
             foreach (CWorker w in CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_MERCENARY))
                 Assert.False(w.transform.Find("image").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Fight"));
         }
-    
 
         [Fact]
         public void BlackKnightKilledWhileWindingUpWrecksNothing()

@@ -86,14 +86,16 @@ namespace tests
             Assert.Equal(0.9f, Play.Get<CEnemy>("Skeleton(Clone)").speed, 3);
             Assert.Equal(0.6f, Play.Get<CEnemy>("green_boss(Clone)").speed, 3);
         }
-    
 
         [Fact]
-        public void ClickOnAFullyPaidTowerOrdersNothing()
+        public void ClickOnAFullyOrderedObjectTakesAndOrdersNothing()
         {
             Play.Level();
             Play.Do("click tower", "click tower", "click tower", "wait 1", "click tower", "wait 12");
             Assert.Equal(0, Play.Get<CUniversalObject>("tower").getVMarkerState());
+            Play.Do("click road_blocker", "wait 0.5", "click road_blocker", "wait 0.1");
+            Assert.Equal(1, Play.Get<CUniversalObject>("road_blocker").getVMarkerState());
+            Assert.Equal(40, CLevelController.Instance.resource.getValue("food"));
         }
 
         [Fact]

@@ -69,7 +69,6 @@ namespace tests
             Play.Do("wait 1");
             Assert.Equal(5, press.Need.Resources.getValue("mana"));
         }
-    
 
         [Fact]
         public void UnitHiredDuringTheSpeedSpellGetsAndLosesItsBoost()

@@ -53,7 +53,6 @@ namespace tests
             Assert.Equal(3, CLevelTiming.Instance.medal);
             Assert.True(Shown("gold_image"));
         }
-    
 
         [Fact]
         public void FieldImagesStepOneByOneWithItsWork()

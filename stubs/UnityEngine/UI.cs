@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine for this project: UnityEngine.UI (Graphic, Image, Text, Selectable, Button, Slider), drawing nothing. Not the engine.
+// Stand-in of the Unity engine for this project: UnityEngine.UI (Graphic, Image, Text, Button, Slider), drawing nothing. Not the engine.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -27,10 +27,8 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
     }
 
-    public class Selectable : UIBehaviour { }
-
     /// <summary>A click on an active button calls onClick.</summary>
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : UIBehaviour, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -44,7 +42,7 @@ namespace UnityEngine.UI
     }
 
     /// <summary>value stays within 0..1.</summary>
-    public class Slider : Selectable
+    public class Slider : UIBehaviour
     {
         float current;
 

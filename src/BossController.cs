@@ -90,14 +90,14 @@ namespace game
             // committed, a third click does nothing.
             if (CUnitController.Instance.getAllWarkersByType(E_PEOPLE_TYPE.E_MERCENARY).Count <= current_warrior_count) return;
             if (!CLevelController.Instance.EnoughResource(step.Resource, 1) || !enemy.isAlive()) return;
+            // The count rises only when a free mercenary is sent.
+            CWorker merc = CUnitController.Instance.getFreeUnit(E_PEOPLE_TYPE.E_MERCENARY, enemy.LastRoadPoint);
+            if (!merc) return;
             // Lights the marker for the slot being filled, before the count moves on to the next
             // slot.
             if (markers != null && markers.Length > current_warrior_count) markers[current_warrior_count].gameObject.SetActive(true);
             current_warrior_count += 1;
-            // The count rises even if no free mercenary is returned.
-            CWorker merc = CUnitController.Instance.getFreeUnit(E_PEOPLE_TYPE.E_MERCENARY, enemy.LastRoadPoint);
-            if(merc)
-                merc.GetComponent<FightingWeapon>().addTargetEnemy(enemy, false);
+            merc.GetComponent<FightingWeapon>().addTargetEnemy(enemy, false);
         }
 
         void OnMouseEnter()

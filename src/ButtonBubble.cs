@@ -37,7 +37,7 @@ namespace game
         void Update()
         {
 #if UNITY_EDITOR || UNITY_STANDALONE
-            if (Input.GetMouseButtonDown(1) && right_click != null)
+            if (button_highlighted && Input.GetMouseButtonDown(1) && right_click != null)
                 right_click.Invoke();
 #endif
         }

@@ -134,7 +134,7 @@ namespace game
             bubble_right.SetActive(is_right_persone_shown);
             Text cur_text = is_right_persone_shown ? text_right : text_left;
             cur_text.text = TextCuter(text);
-            if (current_string <= persSprites.Length)
+            if (current_string + pers_sprite_offset <= persSprites.Length)
             {
                 Image cur_pers = is_right_persone_shown ? pers_right : pers_left;
                 cur_pers.sprite = persSprites[current_string - 1 + pers_sprite_offset];

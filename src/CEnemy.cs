@@ -205,11 +205,11 @@ namespace game
             }
             else if (moveIndex >= movePositions.Count)
             {
-                // On a closed loop (first point equals last) it restarts at index 2; index 1
+                // On a closed loop (first point equals last) it restarts at index 1; index 0
                 // matches the point just reached.
                 if (movePositions[0] == movePositions[movePositions.Count - 1])
                 {
-                    moveIndex = 2;
+                    moveIndex = 1;
                     step = 1;
                 }
                 else
@@ -239,10 +239,10 @@ namespace game
                 // that point is skipped as well.
                 step = -step;
                 moveIndex += step;
-                // Walking back one or two points can leave the list bounds near either end.
+                // Walking back a second point stops at either end of the list.
                 if (problem.place_pos == movePositions[moveIndex])
                 {
-                    moveIndex += step;
+                    moveIndex = Mathf.Clamp(moveIndex + step, 0, movePositions.Count - 1);
                 }
                 moveTo(movePositions[moveIndex]);
             }

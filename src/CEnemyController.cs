@@ -141,8 +141,7 @@ namespace game
             {
                 foreach (CEnemy e in eb.enemies)
                 {
-                    if (e.immune_type != IMMUNE_TYPE.NONE)
-                        e.HitEnemy(-1f);
+                    e.HitEnemy(-1f);
                 }
             }
         }

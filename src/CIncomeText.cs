@@ -24,7 +24,8 @@ namespace game
 					LastTime += 0.5f;
 					yield return new WaitForSeconds (waitTime);
                 }
-				LastTime = Time.time + 0.5f;
+				// A later label's reservation made during the wait is kept.
+				LastTime = Mathf.Max(LastTime, Time.time + 0.5f);
 			}
 
             Transform trans = gameObject.transform;

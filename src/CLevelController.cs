@@ -176,14 +176,15 @@ namespace game
         public void AddRandomRes(Vector3 pos)
         {
             int[] res = { 0, 1, 2, 3 };
-            // The upper bound of the int Random.Range is exclusive, so rand is 0, 1 or 2 and
-            // res[3] is never picked.
-            int rand = UnityEngine.Random.Range(0, res.Length - 1);
+            // The upper bound of the int Random.Range is exclusive, so rand is 0, 1, 2 or 3.
+            int rand = UnityEngine.Random.Range(0, res.Length);
             // Range(0, 6) yields 0 to 5, so the amount is one of 20, 25, 30, 35, 40 or 45.
             int rand_p = UnityEngine.Random.Range(0, 6) * 5 + 20;
 
             Sprite inc_res = ResourceList.BaseResources[res[rand]];
             resource.AddResource(inc_res, rand_p);
+            all_level_resource.AddResource(inc_res, rand_p);
+            updateResourceStrings();
             var item = Instantiate<CIncomeText>(IncomeTextPrefrab);
             item.transform.SetParent(incomParent);
             StartCoroutine(item.show(rand_p, inc_res, pos, false, string.Empty));

@@ -101,12 +101,11 @@ public class CWorker : CPeople
     /// A waiting walker that is free keeps its walk speed.
     /// </summary>
     public void setSpeed(float _new_speed) {
-        // Only run_speed keeps the bonus. When the unit is busy, resetSpeed gets the raw value
-        // without it.
+        // Only run_speed keeps the bonus. When the unit is busy, it runs at run_speed.
         run_speed = _new_speed + CInGameBonus.getBonusSpeed(unit_type, _new_speed);
         if (!walking_wait_state || !isFreeState())
         {
-            resetSpeed(_new_speed);
+            resetSpeed(run_speed);
         }
     }
     public void goRun(bool b) {

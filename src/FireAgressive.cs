@@ -20,10 +20,14 @@ namespace game
 		void Start () 
 		{
 			uni_object  = gameObject.GetComponent<CUniversalObject>();
-			// Destroy takes effect at the end of the frame, so the rest of Start still runs this
-			// frame.
+			// Destroy takes effect at the end of the frame, so the component is also disabled: its
+			// Update doesn't run this frame.
 			if (uni_object == null) 
+			{
 				Destroy (this);
+				enabled = false;
+				return;
+			}
 
 			radar = gameObject.GetComponent<Collider2D>();
 

@@ -213,9 +213,9 @@ namespace game
                     switchButtons(switch_button);  
                 });
 
-            // Coming back from a collection level (number above 50) opens the collection map.
-            // blink_time 0 switches at once while the dark panel fades out.
-            if (GameController.Current_level_number > 50)
+            // Coming back from a collection level (51 to 100) or a mini-game of the collection map
+            // opens the collection map. blink_time 0 switches at once while the dark panel fades out.
+            if ((GameController.Current_level_number > 50 && GameController.Current_level_number <= 100) || mini_collect_levels.Exists(lev => lev.name == "Level_" + GameController.Current_level_number))
                 switchButtons(null, 0);
 
             // The collection map is offered only after the last standard level has a medal and

@@ -43,8 +43,10 @@ namespace game
                 // here affects only this worker.
                 Material[] materials = body.GetComponent<SkinnedMeshRenderer>().materials;
                 all_materials.AddRange(materials);
-                // The normal color is the body's first material color, not pure white.
-                normal_color = materials[0].color;
+                // The normal color is the body's first material color, not pure white; while
+                // untouchable that color is the transparent one, so the one taken before stays.
+                if (!untouch_enabled)
+                    normal_color = materials[0].color;
             }
 
             GameObject head = CommonIncludes.getChildGameObject(gameObject, "head_shape");

@@ -12,7 +12,7 @@ namespace tests
     /// <summary>
     /// Jobs 12-33: the altars, bubbles, dialog, tutorial, timing, level end, menus,
     /// cheats, the map and the cursors, each played with the example's typed commands (job 17's
-    /// kill altar ends the black knight in LevelJobTests).
+    /// kill altar also ends the black knight in LevelJobTests).
     /// </summary>
     public class AltarAndMenuJobTests
     {
@@ -110,6 +110,15 @@ namespace tests
             Play.Do("click ice_block(Clone)", "wait 10");
             Assert.Null(captive.GetComponent<WorkerIceBlock>());
             Assert.Equal(70 - 5 + 3, Res("mana"));
+        }
+
+        [Fact]
+        public void Job17KillAltarKillsAnOrdinarySkeletonToo()
+        {
+            Play.Level();
+            Play.Do("wait 18", "click kill_altar", "wait 8");
+            Assert.Empty(CEnemyController.Instance.getAllEnemies());
+            Assert.Equal(1, Res("skull"));
         }
 
         [Fact]

@@ -80,6 +80,25 @@ namespace tests
         }
 
         [Fact]
+        public void BossClickWhileTheOnlyMercenaryFightsTheKnightCommitsNoSlot()
+        {
+            Play.Level();
+            Play.Do("button mercenary_button", "wait 134", "click black_knight(Clone)", "wait 1", "click green_boss(Clone)", "wait 0.1");
+            Assert.False(PlayerLoop.Find("boss_marker(Clone)/markers/m1").activeSelf);
+        }
+
+        [Fact]
+        public void WitchOnAClosedLoopWalksItOnceMore()
+        {
+            Play.Level();
+            PlayerLoop.Find("enemies").GetComponents<Graf>()[2].points = new() { new Vector3(8, 0), new Vector3(6, 0), new Vector3(8, 0) };
+            Play.Get<CUniversalObject>("lake").GoToNextStage();
+            Play.Do("wait 67.5");
+            CEnemy witch = CEnemyController.Instance.enemies_base[1].enemies.Find(e => e.isVisible());
+            Assert.InRange(witch.transform.position.x, 6f, 7.5f);
+        }
+
+        [Fact]
         public void BlackKnightKilledWhileWindingUpWrecksNothing()
         {
             Play.Level();

@@ -112,5 +112,18 @@ namespace tests
             Play.Do("wait 0.1");
             Assert.Equal(53, GameController.Current_level_number);
         }
+
+        [Fact]
+        public void BackFromAMiniGameTheMapShowsTheMapOfItsNode()
+        {
+            Play.Start("MapScene");
+            foreach (int level in new[] { 101, 106 })
+            {
+                GameController.Current_level_number = level;
+                UnityEngine.SceneManagement.SceneManager.LoadScene("MapScene");
+                Play.Do("wait 1");
+                Assert.Equal(level == 101, PlayerLoop.Find("map_canvas/map/Level_1").activeSelf);
+            }
+        }
     }
 }

@@ -91,7 +91,7 @@ namespace tests
         public void WitchOnAClosedLoopWalksItOnceMore()
         {
             Play.Level();
-            PlayerLoop.Find("enemies").GetComponents<Graf>()[2].points = new() { new Vector3(8, 0), new Vector3(6, 0), new Vector3(8, 0) };
+            System.Array.Find(PlayerLoop.Find("enemies").GetComponents<Graf>(), g => g.graph_name == "east_path").points = new() { new Vector3(8, 0), new Vector3(6, 0), new Vector3(8, 0) };
             Play.Get<CUniversalObject>("lake").GoToNextStage();
             Play.Do("wait 67.5");
             CEnemy witch = CEnemyController.Instance.enemies_base[1].enemies.Find(e => e.isVisible());

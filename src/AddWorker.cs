@@ -30,7 +30,7 @@ namespace game
         {
             if (gameObject.GetComponent<CUniversalObject>())
             {
-                CWorker tmp_worker = Instantiate(WorkerPrefrab) as CWorker;
+                CWorker tmp_worker = Instantiate(WorkerPrefrab);
                 int tmp_pos = gameObject.GetComponent<CUniversalObject>().place_pos;
                 tmp_worker.setCurrentPosition(CWaypoins.Instance.getPoint(tmp_pos).position);
                 tmp_worker.isInactive = true;

@@ -15,7 +15,7 @@ namespace game
         void Start()
         {
             base.Start();
-            audio_source = gameObject.AddComponent<AudioSource>() as AudioSource;
+            audio_source = gameObject.AddComponent<AudioSource>();
             audio_source.clip = attack_enemy_sound;
             current_relax_timer = 100f;
         }

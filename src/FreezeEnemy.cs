@@ -23,7 +23,7 @@ namespace game
             {
                 foreach (CEnemy _e in enemies)
                 {
-                    CUniversalObject block = GameObject.Instantiate(iceblock_prefab) as CUniversalObject;
+                    CUniversalObject block = GameObject.Instantiate(iceblock_prefab);
                     // The block is placed 0.15 in front of the enemy on z. The enemy is then
                     // pushed back 0.55, so the block draws over it.
                     block.transform.position = new Vector3(_e.transform.position.x,

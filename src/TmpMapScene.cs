@@ -284,7 +284,7 @@ namespace game
 
             for (int i = 1; i < graf_holder.points.Count; i++)
             {
-                GameObject instance = (GameObject)Instantiate(_template, _template.transform.parent);
+                GameObject instance = Instantiate(_template, _template.transform.parent);
                 instance.transform.position = graf_holder.points[i];
                 holder.Add(instance);
             }

@@ -133,7 +133,6 @@ namespace game
             AfterRow.SetActive(false);
             endTime = Time.time + time_offset;
             isTimeSet = true;
-            Vector3 _tmp_position = bubbleRectTransform.position;
             bubbleRectTransform.pivot = new Vector2(0.5f, -0.17f);
             bubbleRectTransform.position = new Vector3(bubbleInfo.position.x, bubbleInfo.position.y, 100);
             if (time_offset < frameTime)
@@ -196,22 +195,22 @@ namespace game
         private void showBubble()
         {
             bubbleRectTransform.position = new Vector3(bubbleInfo.position.x, bubbleInfo.position.y, -25);
-            Vector2 tmp_2 = bubbleRectTransform.anchoredPosition;
-            if (tmp_2.y + bubbleRectTransform.sizeDelta.y >= halfInterfaceSize.y)
+            Vector2 anchored_pos = bubbleRectTransform.anchoredPosition;
+            if (anchored_pos.y + bubbleRectTransform.sizeDelta.y >= halfInterfaceSize.y)
             {
                 bubbleRectTransform.pivot = new Vector2(0.5f, 1.25f);
             }
             float x_offset = halfInterfaceSize.x - bubbleRectTransform.sizeDelta.x / 2;
-            if (tmp_2.x > x_offset)
+            if (anchored_pos.x > x_offset)
             {
-                tmp_2.x = x_offset;
+                anchored_pos.x = x_offset;
             }
             else
-                if (tmp_2.x < -x_offset)
+                if (anchored_pos.x < -x_offset)
             {
-                tmp_2.x = -x_offset;
+                anchored_pos.x = -x_offset;
             }
-            bubbleRectTransform.anchoredPosition = tmp_2;
+            bubbleRectTransform.anchoredPosition = anchored_pos;
         }
 
         /// <summary>

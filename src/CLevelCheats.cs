@@ -26,7 +26,6 @@ namespace game
 			// resources cheats
 			for (int i = 0; i < cheatsResources.Length; i++)
 			{
-				var res = cheatsResources[i];
 				// Keys 1, 2, 3 and so on map to the sprites in array order, each adding 50 of that
 				// resource.
 				if (Input.GetKeyUp (KeyCode.Alpha1 + i))

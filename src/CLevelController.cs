@@ -107,18 +107,15 @@ namespace game
 
             if (level_number_text && TextReplaceController.instance)
             {
-                string text = string.Empty;
-                int tt = GameController.Current_level_number;
+                int level = GameController.Current_level_number;
                 // Only the last two digits are shown as the level number. Above 100 a suffix marks
                 // the band: 1005 shows "5(B)" and 105 shows "5(A)".
-                string level_number = (tt % 100).ToString();
-                if (tt > 100)
+                string level_number = (level % 100).ToString();
+                if (level > 100)
                 {
-                    level_number += tt > 1000 ? "(B)" : "(A)";
+                    level_number += level > 1000 ? "(B)" : "(A)";
                 }
-                text = TextReplaceController.getTextWithParameter<string>("Level", level_number);
-
-                level_number_text.text = text;
+                level_number_text.text = TextReplaceController.getTextWithParameter<string>("Level", level_number);
             }
 
             level_results_panel = CommonIncludes.getChildGameObject(gameObject, "level_result_panel");

@@ -207,10 +207,10 @@ namespace game
 		/// </summary>
 		public void addProgress (string _name, int _count = 1)
 		{
-			var progress_value = awards.Find (a => a.name == _name);
-			if (progress_value != null)
+			var award = awards.Find (a => a.name == _name);
+			if (award != null)
 			{
-				progress_value.count += _count;
+				award.count += _count;
 			}
 		}
 

@@ -86,25 +86,25 @@ public class Exclamation : MonoBehaviour
         }
         if (active && (resource_monitoring || path_monitoring))
         {
-            bool prevent = false;
+            bool show_marker = false;
             if (resource_monitoring)
             {
-                Stage type = uni_object.config.getCurrentStage();
-                if (type == null)
+                Stage stage = uni_object.config.getCurrentStage();
+                if (stage == null)
                 {
                     activate(false);
                     return;
                 }
                 // Shows the marker when the current stage's needs can be paid.
-                prevent = CLevelController.Instance.EnoughResources(type.Need.Resources);
+                show_marker = CLevelController.Instance.EnoughResources(stage.Need.Resources);
             }
             if (path_monitoring)
             {
                 // When both kinds are on, the road check overwrites the resource result, so the
                 // road alone decides.
-                prevent = CWaypoins.Instance.isRoadDangerIndex(path) == -1;
+                show_marker = CWaypoins.Instance.isRoadDangerIndex(path) == -1;
             }
-            if (prevent)
+            if (show_marker)
             {
                 if (!single_time_show_switcher)
                 {

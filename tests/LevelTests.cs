@@ -5,7 +5,7 @@ using Xunit;
 
 namespace tests
 {
-    public class LevelJobTests
+    public class LevelTests
     {
         static int Res(string name)
         {
@@ -85,7 +85,7 @@ namespace tests
         }
 
         /// <summary>
-        /// Jobs 7 and 17: the black knight's last stage is left to the kill altar's spell.
+        /// The black knight's last stage is left to the kill altar's spell.
         /// </summary>
         [Fact]
         public void BlackKnightWrecksATreeAndFallsToMercenariesPaidDuelsAndOnlyThenToTheKillAltar()

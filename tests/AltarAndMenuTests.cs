@@ -10,11 +10,11 @@ using Xunit;
 namespace tests
 {
     /// <summary>
-    /// Jobs 12-33: the altars, bubbles, dialog, tutorial, timing, level end, menus,
-    /// cheats, the map and the cursors, each played with the example's typed commands (job 17's
-    /// kill altar also ends the black knight in LevelJobTests).
+    /// The altars, bubbles, dialog, tutorial, timing, level end, menus, cheats, the map and the
+    /// cursors, each played with the example's typed commands (the kill altar also ends the black
+    /// knight in LevelTests).
     /// </summary>
-    public class AltarAndMenuJobTests
+    public class AltarAndMenuTests
     {
         /// <summary>
         /// 50 mana by the cheat key, then a worker presses the altar and its effect starts.
@@ -54,7 +54,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job12FreezeAltarFreezesEnemiesUnderIceAndPausesTheMedalTimer()
+        public void FreezeAltarFreezesEnemiesUnderIceAndPausesTheMedalTimer()
         {
             Play.Level();
             Play.Do("wait 15");
@@ -69,7 +69,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job13LakeAltarFreezesTheLake()
+        public void LakeAltarFreezesTheLake()
         {
             Play.Level();
             Altar("lake");
@@ -79,7 +79,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job14GoldAltarRefillsTheMine()
+        public void GoldAltarRefillsTheMine()
         {
             Play.Level();
             Play.Do("click gold_mine", "wait 8");
@@ -90,7 +90,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job15TreeAltarRegrowsACutTree()
+        public void TreeAltarRegrowsACutTree()
         {
             Play.Level();
             Play.Do("click tree_1", "wait 7");
@@ -101,7 +101,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job16HarvestAltarLocksVisibleWorkersInIceUntilABlockIsBroken()
+        public void HarvestAltarLocksVisibleWorkersInIceUntilABlockIsBroken()
         {
             Play.Level();
             Altar("harvest", 7.5f);
@@ -113,7 +113,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job17KillAltarKillsAnOrdinarySkeletonToo()
+        public void KillAltarKillsAnOrdinarySkeletonToo()
         {
             Play.Level();
             Play.Do("wait 18", "click kill_altar", "wait 8");
@@ -122,7 +122,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job18FougasAltarBreaksTheTower()
+        public void FougasAltarBreaksTheTower()
         {
             Play.Level();
             Play.Do("click tower", "click tower", "click tower", "wait 6");
@@ -133,7 +133,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job19SilenceAltarSilencesTheAltars()
+        public void SilenceAltarSilencesTheAltars()
         {
             Play.Level();
             Altar("silence", 7);
@@ -144,7 +144,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job20FieldAltarShortensFieldWork()
+        public void FieldAltarShortensFieldWork()
         {
             Play.Level();
             Altar("field", 7);
@@ -153,7 +153,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job21SpeedAltarSpeedsUpWorkers()
+        public void SpeedAltarSpeedsUpWorkers()
         {
             Play.Level();
             Altar("speed");
@@ -162,7 +162,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job22MercenaryAltarGivesSuperDamageAndDoublesTheCastlePrice()
+        public void MercenaryAltarGivesSuperDamageAndDoublesTheCastlePrice()
         {
             Play.Level();
             Play.Do("button mercenary_button");
@@ -173,7 +173,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job23ShieldAltarPutsShieldsOnWorkers()
+        public void ShieldAltarPutsShieldsOnWorkers()
         {
             Play.Level();
             Altar("shield", 10);
@@ -183,7 +183,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job24UntouchAltarMakesWorkersUntouchable()
+        public void UntouchAltarMakesWorkersUntouchable()
         {
             Play.Level();
             Altar("untouch", 10);
@@ -193,7 +193,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job25BubbleShowsTheNeedAndRefreshesWhenResourcesChange()
+        public void BubbleShowsTheNeedAndRefreshesWhenResourcesChange()
         {
             Play.Level();
             Play.Do("button worker_button", "wait 1.1", "button worker_button", "hover lumbercamp", "wait 0.1");
@@ -205,7 +205,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job26StartDialogPagesALongLineAndCloses()
+        public void StartDialogPagesALongLineAndCloses()
         {
             Play.Start("Level_1");
             Assert.Equal(TextReplaceController.getTextByKey("Level_1_start_1"), Text("canvas/dialog_panel/bubble_left/text_left"));
@@ -219,7 +219,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job27TutorialHintsFollowOneAnother()
+        public void TutorialHintsFollowOneAnother()
         {
             Play.Level();
             Play.Do("wait 1.5");
@@ -230,7 +230,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job28TimingRunsMedalWindowsAndDayAndNight()
+        public void TimingRunsMedalWindowsAndDayAndNight()
         {
             Play.Level();
             Play.Do("wait 30");
@@ -243,7 +243,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job29ObjectivesMetEndTheLevelWithResultsAndProfile()
+        public void ObjectivesMetEndTheLevelWithResultsAndProfile()
         {
             Play.Level();
             Play.Do("click mill", "click lumbercamp", "wait 9");
@@ -255,7 +255,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job30ContinueGoesToTheCartoonAndTheMenuConfirmsAMove()
+        public void ContinueGoesToTheCartoonAndTheMenuConfirmsAMove()
         {
             Play.Level();
             Play.Do("key KeypadEnter", "wait 3", "click dialog_panel", "click dialog_panel", "wait 1.2", "button continue_button");
@@ -269,7 +269,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job31CheatKeysWorkOnlyInCheatBuilds()
+        public void CheatKeysWorkOnlyInCheatBuilds()
         {
             BUILDS_TYPE build = Scenes.build_type;
             try
@@ -291,7 +291,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job32MapShowsProgressAndStartsALevel()
+        public void MapShowsProgressAndStartsALevel()
         {
             string dir = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllLines(Path.Combine(dir, "profile.txt"), new[] { "level1_medal=3", "level2_medal=-1" });
@@ -304,7 +304,7 @@ namespace tests
         }
 
         [Fact]
-        public void Job33CursorsFollowTheButtonAndWhatIsHovered()
+        public void CursorsFollowTheButtonAndWhatIsHovered()
         {
             Play.Level();
             Play.Do("button cursor_button");
